@@ -1,0 +1,12 @@
+using System.Windows.Media;
+using GalaSoft.MvvmLight.Command;
+
+namespace landavex.CookDiary.Models
+{
+    public interface IImage
+    {
+        string Image { get; }
+        string DefaultImage { get;  }
+        ImageSource ImageSource { get; }
+    }
+}

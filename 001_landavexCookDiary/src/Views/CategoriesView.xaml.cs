@@ -1,0 +1,46 @@
+using System.Windows;
+using System.Windows.Controls;
+using GalaSoft.MvvmLight.Messaging;
+using landavex.CookDiary.Models;
+using landavex.CookDiary.ViewModels;
+
+namespace landavex.CookDiary.Views
+{
+    /// <summary>
+    /// Interaction logic for CategoriesView.xaml
+    /// </summary>
+    public partial class CategoriesView : UserControl
+    {
+        #region Modal Dependency Property
+
+        public static DependencyProperty IsModalProperty = DependencyProperty.Register("IsModal", typeof(bool), typeof(CategoriesView), new FrameworkPropertyMetadata(false));
+
+        public bool IsModal
+        {
+            get { return (bool)GetValue(IsModalProperty); }
+            set { SetValue(IsModalProperty, value); }
+        }
+
+        #endregion
+
+        #region Constructors
+
+        public CategoriesView()
+        {
+            InitializeComponent();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// This handler is attached to each category's Border from the data template.
+        /// </summary>
+        private void Control_DragOver(object sender, DragEventArgs e)
+        {
+            // Copy marks the category as a valid drop target. Handled stops the event going to
+            // parent elements, which could change the effect.
+            e.Effects = DragDropEffects.Copy;
+            e.Handled = true;
+        } 
+    }
+}

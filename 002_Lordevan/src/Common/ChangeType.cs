@@ -1,0 +1,14 @@
+namespace Lordevan.Common
+{
+    /// <summary>
+    /// Kinds of change a collection can report.
+    /// </summary>
+    public enum ChangeType 
+    {
+        Added,
+        Removed,
+        Replaced,
+        Cleared
+    } 
+
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace landavex.CookDiary.Views
+{
+    public partial class RenameItemView : UserControl
+    {
+        public RenameItemView()
+        {
+            InitializeComponent();
+        }
+    }
+}

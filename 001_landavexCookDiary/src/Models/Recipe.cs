@@ -243,6 +243,34 @@ namespace landavex.CookDiary.Models
 			// eggs".
 			if (string.IsNullOrEmpty(alpha)) num = word;
 		}
+		/// <summary>
+		/// Returns the ingredients with the quantity leading each line multiplied by newServings /
+		/// oldServings: "200g", "200 g", "1/2" and "2 1/2" are scaled, lines without a leading
+		/// number stay as they are. The recipe itself is not changed.
+		/// </summary>
+		public string Scale(int oldServings, int newServings)
+		{
+			if (oldServings == newServings) return Ingredients;
+			double factor = (double)newServings / oldServings;
+			string[] lines = Ingredients.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
+			for (int i = 0; i < lines.Length; i++)
+			{
+				string[] words = lines[i].Split(' ');
+				double number;
+				string alpha, num;
+				if (words.Length > 1 && IsFraction(words[1], out number) && IsFraction(words[0] + " " + words[1], out number))
+					lines[i] = Calculate(number, factor) + lines[i].Substring(words[0].Length + 1 + words[1].Length);
+				else if (IsFraction(words[0], out number))
+					lines[i] = Calculate(number, factor) + lines[i].Substring(words[0].Length);
+				else
+				{
+					GetNumberBeforeLetter(words[0], out alpha, out num);
+					if (lines[i].StartsWith(num) && double.TryParse(num, out number))
+						lines[i] = Calculate(number, factor) + lines[i].Substring(num.Length);
+				}
+			}
+			return string.Join("\r\n", lines);
+		}
 		//-----------------------------------------------------------------
 		public bool HasIngredients
 		{

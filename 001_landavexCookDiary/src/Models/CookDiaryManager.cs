@@ -126,7 +126,7 @@ namespace landavex.CookDiary.Models
                         }
                     }
                     // When no old diary is found, the sample diary takes over and the result is
-                    // still Okay. Fail comes only from a failed Load of the current file.
+                    // still Ok. Error comes only from a failed Load of the current file.
                     if (result == false)
                     {
                         CookDiary = CreateNewCookDiary();
@@ -134,7 +134,7 @@ namespace landavex.CookDiary.Models
                     }
                 }
 
-                return result ? CookDiaryLoadResult.Okay : CookDiaryLoadResult.Fail;
+                return result ? CookDiaryLoadResult.Ok : CookDiaryLoadResult.Error;
             }
             catch (Exception ex)
             {

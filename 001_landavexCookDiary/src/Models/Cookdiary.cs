@@ -13,7 +13,6 @@ namespace landavex.CookDiary.Models
     using GalaSoft.MvvmLight;
     using Ionic.Zip;
     using landavex.CookDiary.Localization;
-    using landavex.SkyDrive;
 
     #endregion
 
@@ -145,7 +144,6 @@ namespace landavex.CookDiary.Models
                 this.MenuRoot.Children.Clear();
                 this.MealRoot.Children.Clear();
                 this.ShoppingListRoot.Children.Clear();
-                this.NutritionLabels.Clear();
 
                 if (null != document)
                 {

@@ -62,7 +62,7 @@ namespace landavex.CookDiary
         {
             if (!string.IsNullOrEmpty(measurement) && measurement.Length < 3)
             {
-                if (measurement == "l") return Resources.FluidOunce;   //case sensitive!
+                if (measurement == "fl") return Resources.FluidOunce;   //case sensitive!
                 if (measurement == "c") return Resources.Cup;  //case sensitive!
                 if (measurement == "x") return Resources.PerServing;
                 if (measurement == "sm") return Resources.Small;
@@ -128,7 +128,7 @@ namespace landavex.CookDiary
 
                 if (ret && line.Length >= 10)
                 {
-                    string measurement = line.Substring(8, 2);
+                    string measurement = line.Substring(8, 2).Trim();
                     // The unit is followed directly by the rest of the line from column 10, which
                     // usually starts with a space.
                     ingredient = amount + " " + MeasurementToCookDiary(measurement);

@@ -10,6 +10,7 @@ namespace landavex.CookDiary.Views
         public MenuView()
         {
             InitializeComponent();
+            Messenger.Default.Register<FocusElementMessage>(this, FocusElement);
         }
 
         private delegate void FocusCourseDelegate(CourseViewModel courseVM);

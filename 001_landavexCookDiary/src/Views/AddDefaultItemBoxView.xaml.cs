@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using landavex.CookDiary.Common;
-using landavex.CookDiary.Classes;
-using landavex.CookDiary.Localization.Languages;
 using landavex.CookDiary.Properties;
-using landavex.CookDiary.Functions;
 using Microsoft.Win32;
 
 

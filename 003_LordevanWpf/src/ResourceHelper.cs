@@ -51,9 +51,9 @@ namespace Lordevan.Wpf
             {
                 //  This is image content
                 BitmapImage image = new BitmapImage();
-                // The stream is closed below, so the image must be fully decoded from it; if
-                // decoding is deferred until first use, the closed stream may leave it empty.
+                // The stream is closed below, so OnLoad decodes the whole image now.
                 image.BeginInit();
+                image.CacheOption = BitmapCacheOption.OnLoad;
                 image.StreamSource = streamInfo.Stream;
                 image.EndInit();
 

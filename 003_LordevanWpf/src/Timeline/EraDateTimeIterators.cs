@@ -34,7 +34,7 @@ namespace Lordevan.Wpf.Timeline
             {
                 int month = 1;
 
-                if (yearEra.DateTime == start.DateTime)
+                if (yearEra.SignedYear == start.SignedYear)
                 {
                     month = start.DateTime.Month;
                 }

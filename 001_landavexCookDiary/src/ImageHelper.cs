@@ -8,7 +8,6 @@ using System.Drawing;
 using SysDraw = System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using Microsoft.Windows.Controls;
 using System.Windows;
 using System.Drawing.Drawing2D;
 using landavex.CookDiary.Localization;

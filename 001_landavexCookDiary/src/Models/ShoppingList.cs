@@ -2,8 +2,6 @@ using System;
 using System.Xml.Linq;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Lordevan.Validation;
-using Lordevan.Encryption;
 using Ionic.Zlib;
 
 namespace landavex.CookDiary.Models

@@ -1,5 +1,3 @@
-using Lordevan.Encryption;
-using Lordevan.Validation;
 
 namespace landavex.CookDiary.Models
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using System.Printing;
 using System.Windows.Threading;
-using Microsoft.Windows.Controls;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using GalaSoft.MvvmLight.Command;

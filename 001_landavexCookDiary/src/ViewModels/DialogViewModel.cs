@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 
 using Microsoft.Win32;
-using Microsoft.Expression.Interactivity;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;

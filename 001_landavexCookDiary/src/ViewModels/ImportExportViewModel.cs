@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using landavex.CookDiary.Models;
 
 using Microsoft.Win32;
-using Microsoft.Expression.Interactivity;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;

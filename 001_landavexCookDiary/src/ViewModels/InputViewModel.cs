@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Microsoft.Win32;
-using Microsoft.Expression.Interactivity;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Windows.Controls;
 using landavex.CookDiary.Models;
 using landavex.CookDiary.ViewModels;
 using Lordevan.Extensions;

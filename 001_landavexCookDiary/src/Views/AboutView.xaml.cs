@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Lordevan.Wpf.Converter;
 using Lordevan.Extensions;
 using System.Threading;
 

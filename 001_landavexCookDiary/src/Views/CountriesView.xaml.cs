@@ -38,11 +38,12 @@ namespace landavex.CookDiary.Views
 
         void countriesComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (RecipeVM == null)
+            // A cleared selection (a recipe whose country is not in the list) leaves the country
+            // as it is.
+            if (RecipeVM == null || (sender as ComboBox).SelectedValue == null)
                 return;
 
-            // With no SelectedValuePath this is the selected item; clearing the selection sets the
-            // country to null.
+            // With no SelectedValuePath this is the selected item.
             RecipeVM.CountryVM = (sender as ComboBox).SelectedValue as CountryViewModel;
         }
         #endregion

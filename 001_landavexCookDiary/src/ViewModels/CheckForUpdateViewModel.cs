@@ -1,0 +1,65 @@
+using System;
+using System.Net;
+using GalaSoft.MvvmLight;
+
+namespace landavex.CookDiary.ViewModels
+{
+    /// <summary>
+    /// Asks a small text file whether a newer version exists. The file holds three lines: the
+    /// newest version (e.g. 3.3.0.0), the address of its setup and the address of its news. No
+    /// answer, or one that doesn't read like that, means no update.
+    /// </summary>
+    public class CheckForUpdateViewModel : ViewModelBase
+    {
+        /// <summary>
+        /// Where the version file is read from. The host is a placeholder.
+        /// </summary>
+        public static string VersionFileAddress = "http://update.recipebook.example/cookdiary/version.txt";
+
+        public bool UpdatesAvailable { get; private set; }
+
+        public Version NewVersion { get; private set; }
+
+        public string UpdateUrl { get; private set; }
+
+        public string NewsUrl { get; private set; }
+
+        /// <summary>
+        /// Returns at once. The answer is read when it arrives, on the thread that called, and
+        /// PropertyChanged is raised then.
+        /// </summary>
+        public void CheckForUpdates()
+        {
+            var webClient = new WebClient();
+            webClient.DownloadStringCompleted += (sender, e) =>
+            {
+                if (e.Error == null && !e.Cancelled)
+                {
+                    ReadVersionFile(e.Result);
+                }
+                webClient.Dispose();
+
+                RaisePropertyChanged("NewVersion");
+                RaisePropertyChanged("UpdateUrl");
+                RaisePropertyChanged("NewsUrl");
+                RaisePropertyChanged("UpdatesAvailable");
+            };
+            webClient.DownloadStringAsync(new Uri(VersionFileAddress));
+        }
+
+        private void ReadVersionFile(string text)
+        {
+            var lines = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
+            Version version;
+            // Only a version above the one running is an update.
+            if (lines.Length >= 3 && Version.TryParse(lines[0].Trim(), out version)
+                && version > typeof(CheckForUpdateViewModel).Assembly.GetName().Version)
+            {
+                NewVersion = version;
+                UpdateUrl = lines[1].Trim();
+                NewsUrl = lines[2].Trim();
+                UpdatesAvailable = true;
+            }
+        }
+    }
+}

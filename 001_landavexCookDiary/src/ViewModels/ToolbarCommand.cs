@@ -1,0 +1,58 @@
+using System;
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
+
+namespace landavex.CookDiary.ViewModels
+{
+    /// <summary>
+    /// A command shown in the toolbar with its text and an optional image. ShowText is false for
+    /// commands shown by their image only, like the sort commands.
+    /// </summary>
+    public class ToolbarCommand : RelayCommand
+    {
+        // CommandManager keeps only a weak reference to its handlers, so the handler is held here.
+        private readonly EventHandler requerySuggested;
+
+        public ToolbarCommand(Action execute)
+            : this(execute, null, string.Empty, string.Empty, false)
+        {
+        }
+
+        public ToolbarCommand(Action execute, string text, bool showText)
+            : this(execute, null, text, string.Empty, showText)
+        {
+        }
+
+        public ToolbarCommand(Action execute, string text, string imageSource, bool showText)
+            : this(execute, null, text, imageSource, showText)
+        {
+        }
+
+        public ToolbarCommand(Action execute, Func<bool> canExecute, string text, bool showText)
+            : this(execute, canExecute, text, string.Empty, showText)
+        {
+        }
+
+        public ToolbarCommand(Action execute, Func<bool> canExecute, string text, string imageSource, bool showText)
+            : base(execute, canExecute)
+        {
+            Text = text;
+            ImageSource = imageSource;
+            ShowText = showText;
+
+            // The view models call CommandManager.InvalidateRequerySuggested when the state their
+            // can methods read has changed, so the command re-queries then.
+            if (canExecute != null)
+            {
+                requerySuggested = (sender, e) => RaiseCanExecuteChanged();
+                CommandManager.RequerySuggested += requerySuggested;
+            }
+        }
+
+        public string Text { get; private set; }
+
+        public string ImageSource { get; private set; }
+
+        public bool ShowText { get; private set; }
+    }
+}

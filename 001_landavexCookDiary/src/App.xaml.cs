@@ -11,6 +11,7 @@ using landavex.CookDiary.Localization;
 using System.Globalization;
 using System.Collections;
 using Lordevan.Wpf;
+using landavex.CookDiary.ViewModels;
 using System.Windows.Shell;
 using GalaSoft.MvvmLight.Messaging;
 

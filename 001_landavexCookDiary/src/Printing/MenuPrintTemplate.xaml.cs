@@ -75,12 +75,12 @@ namespace landavex.CookDiary.Printing
             #region Courses
 
             // A course with no recipes still prints its name and the separator.
-            foreach (var courseVM in menuVM.All)
+            foreach (CourseViewModel courseVM in menuVM.All)
             {
                 AddInlines(menuP.Inlines, courseVM.Course.Name, PrintStyles.SubTitlePrintingRunStyle2);
                 AddInlines(menuP.Inlines, "~", PrintStyles.SubTitlePrintingRunStyle2);
 
-                foreach (var recipeVM in courseVM.All)
+                foreach (RecipeViewModel recipeVM in courseVM.All)
                 {
                     AddInlines(menuP.Inlines, recipeVM.Recipe.Name, PrintStyles.DefaultPrintingRunStyle);
                 }

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Interop;
-using landavex.CookDiary.Services;
 using System.Windows.Controls.Primitives;
 using GalaSoft.MvvmLight.Messaging;
 

@@ -5,7 +5,6 @@ using landavex.CookDiary.Models;
 using System.Windows;
 
 using GalaSoft.MvvmLight.Messaging;
-using landavex.CookDiary.Annotations;
 using landavex.SkyDrive;
 
 namespace landavex.CookDiary.ViewModels

@@ -1,5 +1,4 @@
 using landavex.CookDiary.Localization;
-using landavex.CookDiary.Module;
 using System.Windows.Controls;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
@@ -9,7 +8,6 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using GalaSoft.MvvmLight.Command;
 using landavex.CookDiary.Models;
-using landavex.CookDiary.Module.ViewModels;
 namespace landavex.CookDiary.ViewModels
 {
     /// <summary>

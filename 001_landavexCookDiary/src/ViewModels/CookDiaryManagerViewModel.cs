@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using landavex.CookDiary.Properties;
 using landavex.CookDiary.Models;
-using landavex.CookDiary.Faq;
 using Lordevan.IO;
 using Lordevan.Extensions;
 using GalaSoft.MvvmLight.Messaging;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 
 using GalaSoft.MvvmLight.Command;
 
-using landavex.CookDiary.Helpers;
 using landavex.CookDiary.Models;
 
 namespace landavex.CookDiary.ViewModels

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 
-using landavex.CookDiary.Helpers;
 using landavex.CookDiary.Models;
 using landavex.CookDiary.Localization;
 

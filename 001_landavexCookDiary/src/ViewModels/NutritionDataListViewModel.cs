@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using landavex.CookDiary.Views;
-using landavex.CookDiary.Services;
 using System.Windows;
 using landavex.CookDiary.Models;
 

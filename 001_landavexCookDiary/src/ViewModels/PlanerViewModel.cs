@@ -13,6 +13,7 @@ using GalaSoft.MvvmLight.Messaging;
 using landavex.CookDiary.Localization;
 using landavex.CookDiary.Models;
 using landavex.CookDiary.Properties;
+using Resources = landavex.CookDiary.Localization.Resources;
 
 namespace landavex.CookDiary.ViewModels
 {

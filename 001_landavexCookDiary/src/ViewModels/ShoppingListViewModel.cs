@@ -4,6 +4,7 @@ using System.Windows.Input;
 using landavex.CookDiary.Localization;
 using landavex.CookDiary.Models;
 using landavex.CookDiary.Properties;
+using Resources = landavex.CookDiary.Localization.Resources;
 using System.Collections.ObjectModel;
 using landavex.CookDiary.ViewModels;
 using System.Printing;

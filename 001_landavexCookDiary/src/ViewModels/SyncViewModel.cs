@@ -14,6 +14,7 @@ using landavex.SkyDrive;
 
 using System.Windows.Media.Imaging;
 using landavex.CookDiary.Properties;
+using Resources = landavex.CookDiary.Localization.Resources;
 using landavex.CookDiary.Localization;
 using Lordevan.IO;
 using System.Threading.Tasks;
@@ -872,7 +873,7 @@ namespace landavex.CookDiary.ViewModels
                 RaisePropertyChanged("LoginInProgress");
             }
 
-            void SkyDriveClient_OnException(object sender, ExceptionEventArgs e)
+            void SkyDriveClient_OnException(object sender, landavex.SkyDrive.ExceptionEventArgs e)
             {
                 // Messages are appended, so HasErrors stays true until Errors is cleared.
                 this.Errors += e.Exception.Message;

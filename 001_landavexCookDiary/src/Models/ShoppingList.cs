@@ -123,9 +123,9 @@ namespace landavex.CookDiary.Models
 
         /// <summary>
         /// Merges two lines only when they have the same word count. Paired numbers are added and
-        /// rounded to a whole number; all other words must match exactly. Example: "200 g flour"
-        /// and "150 g flour" give "350 g flour ", with a trailing space. "1.5" and "1.2" give 3
-        /// (2.7 rounded). Any mismatch returns false with an empty line.
+        /// rounded to two decimals; all other words must match exactly. Example: "200 g flour"
+        /// and "150 g flour" give "350 g flour ", with a trailing space. "1.5" and "1.2" give 2.7.
+        /// Any mismatch returns false with an empty line.
         /// </summary>
         private bool combineWords(string[] wordsA, string[] wordsB, out string newLine)
         {
@@ -139,7 +139,7 @@ namespace landavex.CookDiary.Models
                 {
                     if (Double.TryParse(wordsA[i], out b) && Double.TryParse(wordsB[i], out c))
                     {
-                        a = Math.Round(b + c);
+                        a = Math.Round(b + c, 2);
                         newLine += a + " ";
                     }
                     else if (wordsA[i] == wordsB[i])
@@ -183,6 +183,7 @@ namespace landavex.CookDiary.Models
                         if (combineWords(wordsA, wordsB, out newLine))
                         {
                             linesA[i] = newLine;
+                            wordsA = newLine.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                             linesB[j] = String.Empty;
                         }
                     }

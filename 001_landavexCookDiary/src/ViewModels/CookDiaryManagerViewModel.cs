@@ -213,6 +213,8 @@ namespace landavex.CookDiary.ViewModels
 
             // prepare CheckForUpdate
             this.checkForUpdateVM = new CheckForUpdateViewModel();
+            // The Update command is re-queried when the check has answered.
+            this.checkForUpdateVM.PropertyChanged += (sender, e) => ((RelayCommand)this.Update).RaiseCanExecuteChanged();
             // The update check starts during construction. The Update command stays disabled until
             // it reports updates.
             this.checkForUpdateVM.CheckForUpdates();

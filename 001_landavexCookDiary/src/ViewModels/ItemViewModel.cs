@@ -188,6 +188,14 @@ namespace landavex.CookDiary.ViewModels
             this.RaisePropertyChanged("IsCut");
         }
 
+        /// <summary>
+        /// True while this item lies cut on the clipboard.
+        /// </summary>
+        public bool IsCut
+        {
+            get { return this.CookDiaryVM.ClipboardMode == ClipboardMode.Cut && this.CookDiaryVM.ClipboardItemVM == this; }
+        }
+
         public void InvalidateSelection()
         {
             this.RaisePropertyChanged("IsSelected");

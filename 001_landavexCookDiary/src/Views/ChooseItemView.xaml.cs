@@ -25,6 +25,8 @@ namespace landavex.CookDiary.Views
             // register messenger
             Messenger.Default.Register<SelectItemViewModelMessage>(this, (selectItemVMMessage)
                 => PerformSelection(selectItemVMMessage));
+            Messenger.Default.Register<ShowModalFolderMessage>(this, (showModalFolderMessage)
+                => ShowModalFolder(showModalFolderMessage));
         }
 
         #endregion
@@ -110,6 +112,29 @@ namespace landavex.CookDiary.Views
 
         //**************************************************************************************************************
         #region private methods
+
+        /// <summary>
+        /// A folder opened in the dialog is shown in place of the one before.
+        /// </summary>
+        private void ShowModalFolder(ShowModalFolderMessage showModalFolderMessage)
+        {
+            if (this.DataContext is AddItemsToFolderViewModel)
+            {
+                ItemsView.DataContext = showModalFolderMessage.FolderVM;
+            }
+        }
+
+        /// <summary>
+        /// Goes back to the folder the dialog started with.
+        /// </summary>
+        private void InitialFolderButton_Click(object sender, RoutedEventArgs e)
+        {
+            AddItemsToFolderViewModel addVM = this.DataContext as AddItemsToFolderViewModel;
+            if (addVM != null)
+            {
+                ItemsView.DataContext = addVM.InitialFolderVM;
+            }
+        }
 
         private void PerformSelection(SelectItemViewModelMessage selectItemVMMessage)
         {

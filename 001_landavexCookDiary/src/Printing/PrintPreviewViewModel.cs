@@ -28,11 +28,8 @@ namespace landavex.CookDiary.Printing
 
         public PrintPreviewViewModel(CookDiaryViewModel cookDiaryVM, IPrintable printVM)
         {
-            CookDiaryVM = cookDiaryVM;
             PrintVM = printVM;
         }
-
-        public CookDiaryViewModel CookDiaryVM { get; private set; }
 
         public IPrintable PrintVM { get; private set; }
 

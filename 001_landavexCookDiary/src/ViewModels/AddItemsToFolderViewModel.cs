@@ -11,7 +11,6 @@ namespace landavex.CookDiary.ViewModels
     {
         public AddItemsToFolderViewModel(CookDiaryViewModel cookDiaryVM, FolderViewModel initialFolderVM, ItemViewModel itemVM)
         {
-            CookDiaryVM = cookDiaryVM;
             InitialFolderVM = initialFolderVM;
             ItemVM = itemVM;
 
@@ -21,8 +20,6 @@ namespace landavex.CookDiary.ViewModels
                 ItemVM.FolderVM.FlatSelection.Add(childVM);
             }
         }
-
-        public CookDiaryViewModel CookDiaryVM { get; private set; }
 
         /// <summary>
         /// The folder the items are chosen from.

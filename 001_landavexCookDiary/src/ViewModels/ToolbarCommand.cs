@@ -14,12 +14,12 @@ namespace landavex.CookDiary.ViewModels
         private readonly EventHandler requerySuggested;
 
         public ToolbarCommand(Action execute)
-            : this(execute, null, string.Empty, string.Empty, false)
+            : this(execute, null, null, null, false)
         {
         }
 
         public ToolbarCommand(Action execute, string text, bool showText)
-            : this(execute, null, text, string.Empty, showText)
+            : this(execute, null, text, null, showText)
         {
         }
 
@@ -29,7 +29,7 @@ namespace landavex.CookDiary.ViewModels
         }
 
         public ToolbarCommand(Action execute, Func<bool> canExecute, string text, bool showText)
-            : this(execute, canExecute, text, string.Empty, showText)
+            : this(execute, canExecute, text, null, showText)
         {
         }
 

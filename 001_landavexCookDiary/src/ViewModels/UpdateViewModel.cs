@@ -18,15 +18,12 @@ namespace landavex.CookDiary.ViewModels
         {
             CookDiaryVM = cookDiaryVM;
             NewVersion = newVersion;
-            UpdateUrl = updateUrl;
             NewsUrl = newsUrl;
         }
 
         public CookDiaryViewModel CookDiaryVM { get; private set; }
 
         public string NewVersion { get; private set; }
-
-        public string UpdateUrl { get; private set; }
 
         public string NewsUrl { get; private set; }
 

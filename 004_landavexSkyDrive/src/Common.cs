@@ -8,20 +8,21 @@ namespace landavex.SkyDrive
         public static string RedirectUri = "https://oauth.live.com/desktop";
         public static string RequestUrl = "https://apis.live.net/v5.0/";
 
+        public static string AuthorizeUrl = "https://oauth.live.com/authorize";
+        public static string TokenUrl = "https://oauth.live.com/token";
+
         public static string MeSkyDrive = "me/skydrive";
         /// <summary>
-        /// Built once from RequestUrl during type initialization, so a later change to RequestUrl
-        /// or MeSkyDrive does not update it.
+        /// Built from RequestUrl and MeSkyDrive on every read, so a later change to them applies.
         /// </summary>
-        public static string MeSkyDriveUrl = RequestUrl + MeSkyDrive;        
+        public static string MeSkyDriveUrl { get { return RequestUrl + MeSkyDrive; } }
         
         /// <summary>
-        /// Like MeSkyDriveUrl, these three keep the RequestUrl value they saw at type
-        /// initialization.
+        /// Like MeSkyDriveUrl, these three follow the current RequestUrl.
         /// </summary>
-        public static string MeContactsUrl = RequestUrl + "me/contacts";
-        public static string MePictureUrl = RequestUrl + "me/picture";
-        public static string MeShareUrl = RequestUrl + "me/share";
+        public static string MeContactsUrl { get { return RequestUrl + "me/contacts"; } }
+        public static string MePictureUrl { get { return RequestUrl + "me/picture"; } }
+        public static string MeShareUrl { get { return RequestUrl + "me/share"; } }
         
     }
 }

@@ -5,7 +5,7 @@ namespace landavex.SkyDrive
     /// <summary>
     /// Distinguishes the two token kinds a token change can concern.
     /// </summary>
-    public enum TokenType { Access, Refresh }
+    public enum TokenType { AccessToken, RefreshToken }
 
     #region Event
 

@@ -3,6 +3,6 @@ namespace landavex.SkyDrive
     /// <summary>
     /// None is the default value, so it reads as no recognized result.
     /// </summary>
-    public enum ParseRedirectUriResult { None, Code, AccessDenied }
+    public enum ParseRedirectUriResult { None, tokenReceived, error }
     
 }

@@ -194,11 +194,12 @@ namespace landavex.CookDiary.ViewModels
         public ItemViewModel DraggedItemVM { get; set; }
 
         /// <summary>
-        /// True while the recipe list is shown and no dialog is open; auto sync runs only then.
+        /// True while the recipe list is shown and no dialog is open, the manager's register and
+        /// update dialogs included; auto sync runs only then.
         /// </summary>
         public bool IsIdle
         {
-            get { return this.windowID == Resources.MsgShowRecipes && this.DialogVM == null && this.DemoVM == null; }
+            get { return this.windowID == Resources.MsgShowRecipes && this.DialogVM == null && this.DemoVM == null && this.CookDiaryManagerVM.IsIdle; }
         }
         #endregion
 

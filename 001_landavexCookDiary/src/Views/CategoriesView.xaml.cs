@@ -42,5 +42,22 @@ namespace landavex.CookDiary.Views
             e.Effects = DragDropEffects.Copy;
             e.Handled = true;
         } 
+
+        /// <summary>
+        /// A recipe dropped on a category gets that category. The two fixed entries ("all" and
+        /// Uncategorized) are no categories a recipe can hold.
+        /// </summary>
+        private void Control_Drop(object sender, DragEventArgs e)
+        {
+            var recipeVM = e.Data.GetData("ItemViewModel") as RecipeViewModel;
+            var categoryVM = (sender as FrameworkElement).DataContext as CategoryViewModel;
+            if (recipeVM != null && categoryVM != null && categoryVM.Rename.CanExecute(null)
+                && !recipeVM.Recipe.Categories.Exists(category => category.Name == categoryVM.Category.Name))
+            {
+                recipeVM.Recipe.Categories.Add(new Category(categoryVM.Category.Name));
+                recipeVM.UpdateCategories();
+            }
+            e.Handled = true;
+        }
     }
 }

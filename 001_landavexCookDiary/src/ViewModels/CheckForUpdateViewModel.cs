@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
 
 namespace landavex.CookDiary.ViewModels
@@ -25,26 +26,31 @@ namespace landavex.CookDiary.ViewModels
         public string NewsUrl { get; private set; }
 
         /// <summary>
-        /// Returns at once. The answer is read when it arrives, on the thread that called, and
-        /// PropertyChanged is raised then.
+        /// Returns at once: the file is read on a worker (a web request resolves its host before it
+        /// turns asynchronous). The answer is taken on the calling thread, which then gets
+        /// PropertyChanged.
         /// </summary>
         public void CheckForUpdates()
         {
-            var webClient = new WebClient();
-            webClient.DownloadStringCompleted += (sender, e) =>
+            string address = VersionFileAddress;
+            Task.Run(() =>
             {
-                if (e.Error == null && !e.Cancelled)
+                using (var webClient = new WebClient())
                 {
-                    ReadVersionFile(e.Result);
+                    return webClient.DownloadString(address);
                 }
-                webClient.Dispose();
+            }).ContinueWith(task =>
+            {
+                if (task.Exception == null)
+                {
+                    ReadVersionFile(task.Result);
+                }
 
                 RaisePropertyChanged("NewVersion");
                 RaisePropertyChanged("UpdateUrl");
                 RaisePropertyChanged("NewsUrl");
                 RaisePropertyChanged("UpdatesAvailable");
-            };
-            webClient.DownloadStringAsync(new Uri(VersionFileAddress));
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void ReadVersionFile(string text)

@@ -1,8 +1,8 @@
 namespace landavex.CookDiary
 {
     /// <summary>
-    /// Maps local file names to the names of their SkyDrive copies and back. Since 3.2.2.0 a file
-    /// keeps its name online (earlier versions added ".txt", which the download still strips).
+    /// Maps local file names to the names of their SkyDrive copies and back. A file keeps its
+    /// name online (the download still strips a ".txt" that files of old versions may carry).
     /// The phone sync relies on this: it deletes every online file that has no local file of the
     /// same name.
     /// </summary>

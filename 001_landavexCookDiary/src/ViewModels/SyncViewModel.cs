@@ -161,6 +161,9 @@ namespace landavex.CookDiary.ViewModels
                             // download avatar from skydrive
                             SkyDriveClient.GetAvatarAsync((sender_,e_) =>
                                 {
+                                    // A failed download is already in Errors. The next read tries again.
+                                    if (e_.Error != null)
+                                        return;
                                     // save in cache
                                     StreamHelper.WriteFile(Common.MyPictureFileName, e_.Result);
                                     // The image is loaded from the file just written, so later
@@ -419,6 +422,12 @@ namespace landavex.CookDiary.ViewModels
                 CurrentSyncStep = Resources.SyncStepCreateFolder;
                 SkyDriveClient.CreateRootFolder("CookDiary", "CookDiary-Data", (sender, e) =>
                     {
+                        // A folder that could not be created ends the sync. The error is already in Errors.
+                        if (e.Folder == null)
+                        {
+                            SyncInProgress = false;
+                            return;
+                        }
                         cookDiaryFolderID = e.Folder.ID;
                         SyncFiles();
                     });
@@ -586,6 +595,8 @@ namespace landavex.CookDiary.ViewModels
                                     });
                                 }
                             }
+                            else
+                                CloseIfSyncIsDone();
                         });
                 }
                 finally
@@ -794,6 +805,7 @@ namespace landavex.CookDiary.ViewModels
                         }
                         else
                         {
+                            SyncInProgress = false;
                             // Listeners get the done message even when the folder could not be
                             // created, so they never wait for an upload that was not started.
                             Messenger.Default.Send<ShoppingListUploadDoneMessage>(new ShoppingListUploadDoneMessage());

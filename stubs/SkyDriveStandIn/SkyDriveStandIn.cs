@@ -171,10 +171,6 @@ namespace landavex.SkyDrive.StandIn
             HashSet<string> shared = Shared();
             switch (request.HttpMethod + " " + (parts.Length > 1 ? parts[1] : "") + (isFolder ? " folder" : " file"))
             {
-                case "GET  folder":
-                case "GET  file":
-                    Reply(context, 200, Item(full, shared));
-                    return;
                 case "GET files folder":
                     Reply(context, 200, new JObject { ["data"] = new JArray(Directory.GetFileSystemEntries(full).OrderBy(entry => entry).Select(entry => Item(entry, shared))) });
                     return;
@@ -229,7 +225,6 @@ namespace landavex.SkyDrive.StandIn
             {
                 ["id"] = id,
                 ["name"] = Path.GetFileName(full),
-                ["parent_id"] = full == root ? null : Id(Path.GetDirectoryName(full)),
                 ["type"] = isFolder ? "folder" : "file",
                 ["updated_time"] = (isFolder ? Directory.GetLastWriteTimeUtc(full) : File.GetLastWriteTimeUtc(full)).ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", CultureInfo.InvariantCulture)
             };

@@ -128,7 +128,7 @@ namespace landavex.SkyDrive.StandIn
                     return;
             }
 
-            string token = request.QueryString["access_token"] ?? (request.Headers["Authorization"] ?? "").Replace("Bearer ", "");
+            string token = request.QueryString["access_token"] ?? "";
             DateTime expires;
             if (!path.StartsWith("/v5.0/") || !accessTokens.TryGetValue(token, out expires) || expires < DateTime.Now)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using landavex.CookDiary.Localization;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Windows.Input;
 
 namespace landavex.CookDiary.ViewModels

@@ -1,5 +1,5 @@
 using System;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Localization = landavex.CookDiary.Localization;
 using landavex.CookDiary.Models;
 using System.Windows;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Input;
 using Lordevan.Common;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using landavex.CookDiary.Localization;
 using landavex.CookDiary.Models;

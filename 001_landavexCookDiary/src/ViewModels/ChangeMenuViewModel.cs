@@ -6,7 +6,7 @@ using System.Printing;
 using System.Windows.Threading;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using landavex.CookDiary.Models;
 namespace landavex.CookDiary.ViewModels
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Windows.Input;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using landavex.CookDiary.Properties;
 using landavex.CookDiary.Models;
 using Lordevan.IO;

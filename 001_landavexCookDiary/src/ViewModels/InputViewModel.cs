@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace landavex.CookDiary.ViewModels
 {

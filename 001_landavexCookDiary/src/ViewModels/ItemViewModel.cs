@@ -7,7 +7,7 @@ namespace landavex.CookDiary.ViewModels
     using System.Windows.Input;
 
     using GalaSoft.MvvmLight;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using landavex.CookDiary.Localization;
     using landavex.CookDiary.Models;
 

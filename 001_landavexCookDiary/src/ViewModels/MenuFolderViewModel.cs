@@ -3,7 +3,7 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 using landavex.CookDiary.Models;
 using landavex.CookDiary.Localization;

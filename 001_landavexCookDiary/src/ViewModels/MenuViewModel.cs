@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Printing;
 using System.Windows;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using landavex.CookDiary.Localization;
 using landavex.CookDiary.Models;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using System.Collections.ObjectModel;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using landavex.CookDiary.Views;
 using System.Windows;

@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using Lordevan.Extensions;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using landavex.CookDiary.Localization;
 using landavex.CookDiary.Models;

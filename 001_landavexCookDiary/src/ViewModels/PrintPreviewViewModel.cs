@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Printing;
 
 namespace landavex.CookDiary.ViewModels

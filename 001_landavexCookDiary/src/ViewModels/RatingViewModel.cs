@@ -2,7 +2,7 @@ using System;
 using GalaSoft.MvvmLight;
 using System.Collections.ObjectModel;
 using landavex.CookDiary.Models;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Windows.Input;
 
 namespace landavex.CookDiary.ViewModels

@@ -1,6 +1,5 @@
 using System;
-using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace landavex.CookDiary.ViewModels
 {
@@ -10,9 +9,6 @@ namespace landavex.CookDiary.ViewModels
     /// </summary>
     public class ToolbarCommand : RelayCommand
     {
-        // CommandManager keeps only a weak reference to its handlers, so the handler is held here.
-        private readonly EventHandler requerySuggested;
-
         public ToolbarCommand(Action execute)
             : this(execute, null, null, null, false)
         {
@@ -39,14 +35,6 @@ namespace landavex.CookDiary.ViewModels
             Text = text;
             ImageSource = imageSource;
             ShowText = showText;
-
-            // The view models call CommandManager.InvalidateRequerySuggested when the state their
-            // can methods read has changed, so the command re-queries then.
-            if (canExecute != null)
-            {
-                requerySuggested = (sender, e) => RaiseCanExecuteChanged();
-                CommandManager.RequerySuggested += requerySuggested;
-            }
         }
 
         public string Text { get; private set; }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Globalization;
 using System.Threading;
 using System.Reflection;
+using System.Configuration;
 
 using landavex.SkyDrive;
 using landavex.CookDiary.Localization;
@@ -27,6 +28,17 @@ namespace landavex.CookDiary.Models
             // before the manager is created.
             Properties.Settings.Default.Reload();
             this.CookDiaryManager = new CookDiaryManager();
+
+            // The server named in the program's config (appSettings "SkyDriveServer") takes the
+            // place of the Live service: sign-in and storage are addressed there.
+            string server = ConfigurationManager.AppSettings["SkyDriveServer"];
+            if (!string.IsNullOrEmpty(server))
+            {
+                landavex.SkyDrive.Common.RequestUrl = server + "v5.0/";
+                landavex.SkyDrive.Common.AuthorizeUrl = server + "oauth/authorize";
+                landavex.SkyDrive.Common.TokenUrl = server + "oauth/token";
+                landavex.SkyDrive.Common.RedirectUri = server + "oauth/desktop";
+            }
 
             // The client takes the two-letter UI language code of the current culture.
             this.SkyDriveClient = new SkyDriveClient(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);

@@ -505,12 +505,10 @@ namespace landavex.CookDiary.ViewModels
         {
             // Copy.
             var item = itemVM.Item.CopyTo(this.Folder);
-            // The model is copied first. The new view model is then pointed at that copy instead
-            // of at the original item.
-            var newItemVM = itemVM.CopyTo(this);
             // The prefix stacks: copying a copy gives the prefix twice.
             item.Name = Resources.CopyOf + " " + item.Name;
-            newItemVM.Item = item;
+            // The new view model is built for the copy, so its rating, country and categories are the copy's.
+            this.All.Add((ItemViewModel)Activator.CreateInstance(itemVM.GetType(), new object[] { this.CookDiaryVM, item, this }));
             
             // Left column.
             this.RaisePropertyChanged(() => this.All);

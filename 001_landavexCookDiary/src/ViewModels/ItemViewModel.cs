@@ -237,8 +237,7 @@ namespace landavex.CookDiary.ViewModels
         }
 
         /// <summary>
-        /// The copy points at the same Item until the caller assigns another one, as
-        /// copyHereExecute does.
+        /// The copy points at the same Item until the caller assigns another one.
         /// </summary>
         public ItemViewModel CopyTo(FolderViewModel folderVM)
         {
@@ -330,10 +329,8 @@ namespace landavex.CookDiary.ViewModels
             {
                 Item copiedItem = this.Item.CopyTo(this.ParentVM.Item.Folder);
                 copiedItem.Name = Resources.CopyOf + " " + copiedItem.Name;
-                ItemViewModel copiedItemVM = this.CopyTo(this.ParentVM.FolderVM);
-                // The cloned view model starts with the source Item and is switched to the new
-                // model copy.
-                copiedItemVM.Item = copiedItem;
+                // The view model is built for the copy, so its rating, country and categories are the copy's.
+                this.ParentVM.FolderVM.All.Add((ItemViewModel)Activator.CreateInstance(this.GetType(), new object[] { this.CookDiaryVM, copiedItem, this.ParentVM }));
             }
             ImprovementManager.Instance.TrackEventValue("Item", "CopyHere", this.Item.InitialName);
         }

@@ -131,6 +131,8 @@ namespace landavex.CookDiary.ViewModels
       // Base removal runs first, so the removed child is no longer counted in the emptiness check
       // below.
       base.RemoveChild(itemVM, recursive, deleteFile);
+      // A recipe deleted from the diary comes as the recipe tree's view model; this meal holds its own for the same item.
+      All.Remove(All.FirstOrDefault(childVM => childVM.Item == itemVM.Item));
 
       // if SavedMenu is empty then it it also deleted
       if (deleteFile && Folder.Children.Count == 0)
@@ -165,7 +167,7 @@ namespace landavex.CookDiary.ViewModels
     #region InitViewModels
 
     /// <summary>
-    /// Null items leave All as it was and attach no handler; only Recipe items get view models, and
+    /// Null items leave All as it was and attach no handler; Recipe and Menu items get view models,
     /// other items are skipped.
     /// </summary>
     public override void Init(ObservableCollection<Item> items)
@@ -174,7 +176,7 @@ namespace landavex.CookDiary.ViewModels
 
       // create a item viewmodel for each item
       All = new ObservableCollection<ItemViewModel>(
-      from item in items where item is Recipe select new RecipeViewModel(CookDiaryVM, (Recipe)item, this)
+      from item in items where item is Recipe || item is Menu select item is Menu ? (ItemViewModel)new MenuViewModel(CookDiaryVM, (Menu)item, this) : new RecipeViewModel(CookDiaryVM, (Recipe)item, this)
       );
 
       ReInit();

@@ -368,21 +368,13 @@ namespace landavex.CookDiary.ViewModels
         #region Misc methods
 
         /// <summary>
-        /// Only the first course is looked at. Returns null when the menu is empty, when the first
-        /// entry is not a course, or when that course is empty.
+        /// The menu's first recipe, from the first course that holds one (an empty first course
+        /// would leave cooking without a recipe). Returns null when the menu has no recipe.
         /// </summary>
         public RecipeViewModel GetFirstRecipeVM()
         {
-            if (All.Count > 0)
-            {
-                CourseViewModel courseVM = All[0] as CourseViewModel;
-                if (courseVM != null && courseVM.All.Count > 0)
-                {
-                    return courseVM.All[0] as RecipeViewModel;
-                }
-            }
-
-            return null;
+            ObservableCollection<RecipeViewModel> allRecipeVMs = AllRecipeVMs;
+            return allRecipeVMs.Count > 0 ? allRecipeVMs[0] : null;
         }
         #endregion
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using landavex.CookDiary.Models;
 
 namespace landavex.CookDiary.ViewModels
@@ -49,7 +50,7 @@ namespace landavex.CookDiary.ViewModels
                 // Recipes refer to categories by name, so each recipe holding the old name gets a
                 // new Category with the new name. It is appended, so its place in the list
                 // changes.
-                foreach (RecipeViewModel recipeVM in VMLocator.CookDiaryManagerVMStatic.CookDiaryVM.RecipeRootVM.AllFlat)
+                foreach (RecipeViewModel recipeVM in VMLocator.CookDiaryManagerVMStatic.CookDiaryVM.RecipeRootVM.AllFlat.OfType<RecipeViewModel>())
                 {
                     int index = recipeVM.Recipe.Categories.FindIndex(x => x.Name == oldName);
                     if (index != -1)

@@ -271,8 +271,10 @@ namespace landavex.CookDiary.ViewModels
 
         private void saveExecute()
         {
-            // Also run from worker threads (sync), so nothing here touches the UI.
+            // Also run from worker threads (sync), so nothing here touches the UI. Each item also
+            // gets its own file: sharing and the online recipe page read <id>.xml.
             this.CookDiary.Save(Common.MyCookDiaryDirectory);
+            this.CookDiary.SaveToFiles(Common.MyCookDiaryDirectory);
         }
 
         /// <summary>

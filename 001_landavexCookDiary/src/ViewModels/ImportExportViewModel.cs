@@ -119,6 +119,8 @@ namespace landavex.CookDiary.ViewModels
 
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
+                    // Saved first, so the backup holds the latest edits.
+                    VMLocator.CookDiaryManagerVMStatic.CookDiaryVM.Save.Execute(null);
                     VMLocator.CookDiaryManagerVMStatic.CookDiaryVM.Backup(dlg.FileName);
                 }
             }
@@ -289,11 +291,12 @@ namespace landavex.CookDiary.ViewModels
                         int importCount = 0;
                         int overwriteCount = 0;
 
-                        foreach (Recipe recipe in cookDiary.RecipeRoot.Folder.Children)
+                        // Folders in either recipe root are passed over.
+                        foreach (Recipe recipe in cookDiary.RecipeRoot.Folder.Children.OfType<Recipe>())
                         {
                             // SingleOrDefault throws InvalidOperationException when two existing
                             // recipes share the name; the outer handler catches it.
-                            Recipe existingRecipe = this.CookDiaryVM.CookDiary.RecipeRoot.Children.SingleOrDefault(recipe_ => (recipe_ as Recipe).Name == recipe.Name) as Recipe;
+                            Recipe existingRecipe = this.CookDiaryVM.CookDiary.RecipeRoot.Children.SingleOrDefault(recipe_ => (recipe_ as Recipe)?.Name == recipe.Name) as Recipe;
 
                             if (existingRecipe == null ||
                                 this.OverwriteRecipes)
@@ -313,8 +316,8 @@ namespace landavex.CookDiary.ViewModels
 
                                 this.CookDiaryVM.CookDiary.RecipeRoot.Children.Add(recipe);
 
-                                //copy/rename image
-                                if (Directory.Exists(sourceDirectory))
+                                //copy/rename image (a recipe may have none)
+                                if (Directory.Exists(sourceDirectory) && !string.IsNullOrEmpty(recipe.Image))
                                 {
                                     string extensions = Path.GetExtension(recipe.Image);
                                     string importFileName = newGuid.ToString() + extensions;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
+using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json.Linq;
 using landavex.CookDiary.Models;
 using landavex.SkyDrive;
@@ -44,6 +45,8 @@ namespace landavex.CookDiary.ViewModels
             CookDiaryVM = cookDiaryVM;
             ItemVM = itemVM;
             SkyDriveClient = skyDriveClient;
+            // After a sign-in the status is looked up again (it can't be while signed out).
+            Messenger.Default.Register<LoginMessage>(this, msg => ShareStatusKnown = false);
         }
         #endregion // ctor
 

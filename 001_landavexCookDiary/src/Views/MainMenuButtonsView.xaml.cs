@@ -31,7 +31,7 @@ namespace landavex.CookDiary.Views
         private void AutoSaveDone(AutoSaveDoneMessage msg)
         {
             var storyboard = (Storyboard)Resources["AutoSaveStoryboard"];
-            storyboard.Begin();
+            storyboard.Begin(this);
         }
     }
 }

@@ -6,6 +6,7 @@
 //   <data>/contacts.json  the contacts, a JSON array of {"id","name","is_friend","is_favorite","user_id"}
 //   <data>/picture.jpg    the user's picture
 //   <data>/shares.txt     the messages posted to me/share, one JSON object a line
+//   <data>/version.txt    the update check's version file (GET /cookdiary/version.txt), if there is one
 // Ids are "folder." or "file." with the URL-safe Base64 of "/" + the relative path; "me/skydrive" is
 // the drive. Sign-in is plain: any code the authorize step hands out is taken once, any refresh token
 // it issued is taken again; tokens live in memory only.
@@ -125,6 +126,13 @@ namespace landavex.SkyDrive.StandIn
                     string accessToken = NewToken(null);
                     accessTokens[accessToken] = DateTime.Now.AddSeconds(ExpiresIn);
                     Reply(context, 200, new JObject { ["token_type"] = "bearer", ["expires_in"] = ExpiresIn, ["scope"] = form["scope"], ["access_token"] = accessToken, ["refresh_token"] = NewToken(refreshTokens) });
+                    return;
+                case "/cookdiary/version.txt":
+                    string version = Path.Combine(dataDirectory, "version.txt");
+                    if (File.Exists(version))
+                        Reply(context, 200, "text/plain", File.ReadAllBytes(version));
+                    else
+                        Reply(context, 404, "text/plain", new byte[0]);
                     return;
             }
 

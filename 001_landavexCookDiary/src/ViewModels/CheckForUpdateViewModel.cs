@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight;
@@ -13,9 +14,10 @@ namespace landavex.CookDiary.ViewModels
     public class CheckForUpdateViewModel : ViewModelBase
     {
         /// <summary>
-        /// Where the version file is read from. The host is a placeholder.
+        /// Where the version file is read from: the program's config (appSettings
+        /// "UpdateVersionFile", on this machine the stand-in server). None means no update.
         /// </summary>
-        public static string VersionFileAddress = "http://update.recipebook.example/cookdiary/version.txt";
+        public static string VersionFileAddress = ConfigurationManager.AppSettings["UpdateVersionFile"];
 
         public bool UpdatesAvailable { get; private set; }
 

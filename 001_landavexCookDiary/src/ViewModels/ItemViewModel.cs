@@ -327,10 +327,8 @@ namespace landavex.CookDiary.ViewModels
             }
             else
             {
-                Item copiedItem = this.Item.CopyTo(this.ParentVM.Item.Folder);
-                copiedItem.Name = Resources.CopyOf + " " + copiedItem.Name;
-                // The view model is built for the copy, so its rating, country and categories are the copy's.
-                this.ParentVM.FolderVM.All.Add((ItemViewModel)Activator.CreateInstance(this.GetType(), new object[] { this.CookDiaryVM, copiedItem, this.ParentVM }));
+                // The parent copies it as a paste of a copy does.
+                this.ParentVM.FolderVM.CopyItemVMHere(this);
             }
             ImprovementManager.Instance.TrackEventValue("Item", "CopyHere", this.Item.InitialName);
         }

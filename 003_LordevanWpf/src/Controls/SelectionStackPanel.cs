@@ -44,23 +44,6 @@ namespace Lordevan.Wpf.Controls
         }
 
         /// <summary>
-        /// The child whose DataContext is the selected item, or null.
-        /// </summary>
-        protected UIElement SelectedUIElement()
-        {
-            if (SelectedItem != null)
-            {
-                foreach (UIElement child in InternalChildren)
-                {
-                    FrameworkElement fe = child as FrameworkElement;
-                    if (fe != null && fe.DataContext == SelectedItem)
-                        return fe;
-                }
-            }
-            return null;
-        }
-
-        /// <summary>
         /// Each child is hooked once, when it is added, and unhooked when it is removed.
         /// </summary>
         protected override void OnVisualChildrenChanged(DependencyObject visualAdded, DependencyObject visualRemoved)

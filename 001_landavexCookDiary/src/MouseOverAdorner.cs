@@ -9,6 +9,8 @@ namespace landavex.CookDiary
         public MouseOverAdorner(UIElement adornerElement)
           : base(adornerElement)
         {
+            // Takes no hit tests, so a drag over it still reaches the adorned day.
+            this.IsHitTestVisible = false;
         }
 
         /// <summary>

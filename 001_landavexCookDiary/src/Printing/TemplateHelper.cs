@@ -233,7 +233,7 @@ namespace landavex.CookDiary.Printing
                 row.Cells.Clear();
                 for (int i = 0; i < planerVM.VisibleMeals.Count; i++)
                 {
-                    if (!hideEmptyDays || planerVM.VisibleMeals[i].HasChildren)
+                    if (!hideEmptyDays || planerVM.VisibleMeals[i].AllRecipeVMs.Count > 0)
                     {
                         string title = shortenWeekDays ? planerVM.VisibleMeals[i].Meal.ShortWeekDay : planerVM.VisibleMeals[i].Meal.FormattedWeekDay;
 
@@ -293,7 +293,7 @@ namespace landavex.CookDiary.Printing
 
                 foreach (MealViewModel mealVM in planerVM.VisibleMeals)
                 {
-                    if (!hideEmptyDays || mealVM.HasChildren)
+                    if (!hideEmptyDays || mealVM.AllRecipeVMs.Count > 0)
                     {
                         string title = shortenWeekDays ? mealVM.Meal.ShortWeekDay : mealVM.Meal.FormattedWeekDay;
                         // With dates the title reads weekday, comma, DateMonth.

@@ -79,7 +79,7 @@ namespace landavex.CookDiary.ViewModels
             {
                 // Null when the meal holds no recipes.
                 SelectedRecipeVM = mealVM.AllRecipeVMs.FirstOrDefault();
-                HasMultipleRecipes = mealVM.AllRecipeVMs.Count > 0;
+                HasMultipleRecipes = mealVM.AllRecipeVMs.Count > 1;
                 return;
             }
 

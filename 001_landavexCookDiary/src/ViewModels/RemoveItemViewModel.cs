@@ -85,6 +85,11 @@ namespace landavex.CookDiary.ViewModels
                     CookDiaryVM.MenuRootVM.RemoveChild(ItemVM, true, false);
                     CookDiaryVM.PlanerVM.RemoveChild(ItemVM, true, false);
                 }
+                // A menu removed from the menu tree is also removed from the planner.
+                if ((ItemVM is MenuViewModel) && (ItemVM.RootVM == CookDiaryVM.MenuRootVM))
+                {
+                    CookDiaryVM.PlanerVM.RemoveChild(ItemVM, true, false);
+                }
             }
 
             // The base action runs only after the removal.

@@ -93,6 +93,12 @@ namespace landavex.CookDiary
         /// </summary>
         private void Window_Closing( object sender, CancelEventArgs e )
         {
+            // The focused text box commits on LostFocus, and closing moves no focus, so it commits here.
+            var textBox = Keyboard.FocusedElement as TextBox;
+            if ((textBox != null) && (textBox.GetBindingExpression(TextBox.TextProperty) != null))
+            {
+                textBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            }
             // make sure we are saved at everything
             VMLocator.CookDiaryManagerVMStatic.CookDiaryVM.Save.Execute( null );
             // save settings

@@ -132,6 +132,30 @@ namespace landavex.CookDiary.ViewModels
             private set { this.categoryVMs = value; base.RaisePropertyChanged("CategoryVMs"); }
         }
 
+        /// <summary>
+        /// The entry of the category list whose recipes the recipe list shows. It is kept by name in
+        /// the user settings, so it outlives the rebuilt list and the next start; null when that
+        /// name is not listed.
+        /// </summary>
+        public CategoryViewModel SelectedCategoryVM
+        {
+            get
+            {
+                if (this.CategoryVMs == null)
+                    return null;
+                return this.CategoryVMs.FirstOrDefault(categoryVM => categoryVM.Category.Name == Properties.Settings.Default.LastSelectedCategory);
+            }
+            set
+            {
+                // A list whose entries were replaced hands back null; the choice stays.
+                if (value == null)
+                    return;
+                Properties.Settings.Default.LastSelectedCategory = value.Category.Name;
+                base.RaisePropertyChanged("SelectedCategoryVM");
+                this.RecipeRootVM.UpdateFlatChildren();
+            }
+        }
+
         public SyncViewModel SyncVM
         {
             get { return syncVM; }
@@ -563,6 +587,22 @@ namespace landavex.CookDiary.ViewModels
                                      .Distinct(CategoryViewModel.CategoryVMComparer)
                                      .OrderBy(categoryVM => categoryVM.Category.Name));
             this.CategoryVMs = new ObservableCollection<CategoryViewModel>(categoryVMs);
+            base.RaisePropertyChanged("SelectedCategoryVM");
+            this.RecipeRootVM.UpdateFlatChildren();
+        }
+
+        /// <summary>
+        /// Whether the recipe belongs to the chosen category: with "all recipes" or none chosen
+        /// every recipe does, with "Uncategorized" those without a category, else those holding it.
+        /// </summary>
+        public bool InSelectedCategory(Recipe recipe)
+        {
+            var categoryVM = this.SelectedCategoryVM;
+            if ((categoryVM == null) || (categoryVM.Category.Name == Resources.RecipeRootName))
+                return true;
+            if (categoryVM.Category.Name == Resources.Uncategorized)
+                return recipe.Categories.Count == 0;
+            return recipe.Categories.Exists(category => category.Name == categoryVM.Category.Name);
         }
 
         /// <summary>

@@ -855,7 +855,8 @@ namespace landavex.CookDiary.ViewModels
 
         private bool canPasteExecute()
         {
-            return (this.CookDiaryVM.ClipboardItemVM != null);
+            // Only into the tree the item came from, so no recipe lands among the menus.
+            return (this.CookDiaryVM.ClipboardItemVM != null) && (this.CookDiaryVM.ClipboardItemVM.RootVM == this.RootVM);
         }
 
         private void pasteExecute()

@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using System.Collections.ObjectModel;
+using System.Windows.Data;
 
 using landavex.CookDiary.Models;
 using landavex.CookDiary.Localization;
@@ -51,6 +52,21 @@ namespace landavex.CookDiary.ViewModels
 					SortRankAscending,
 					SortRankDescending
 				};
+			}
+		}
+
+		/// <summary>
+		/// On top of the search filter, a recipe must belong to the category chosen in the
+		/// category list.
+		/// </summary>
+		protected override void AllSorted_Filter(object sender, FilterEventArgs e)
+		{
+			base.AllSorted_Filter(sender, e);
+
+			var recipeVM = e.Item as RecipeViewModel;
+			if (e.Accepted && (recipeVM != null))
+			{
+				e.Accepted = CookDiaryVM.InSelectedCategory(recipeVM.Recipe);
 			}
 		}
 

@@ -346,13 +346,13 @@ namespace landavex.CookDiary.ViewModels
             get { return useImage ?? (useImage = new RelayCommand<string>(useImageExecute)); }
 		}
 		/// <summary>
-		/// Files whose extension is not in Common.ImageExtensions, or that do not exist, are
-		/// ignored without a message.
+		/// Files whose extension, lower-cased, is not in Common.ImageExtensions, or that do not
+		/// exist, are ignored without a message.
 		/// </summary>
 		private void useImageExecute(string imageFileName)
 		{
 			var imageInfo = new FileInfo(imageFileName);
-			if (Common.ImageExtensions.Contains(imageInfo.Extension) && File.Exists(imageFileName))
+			if (Common.ImageExtensions.Contains(imageInfo.Extension.ToLower()) && File.Exists(imageFileName))
 			{
                 TryOptimizeAndUseImage(imageFileName);
 			}

@@ -62,6 +62,9 @@ namespace landavex.CookDiary.ViewModels
                 }
                 // Renamed last, after the recipes were matched against oldName.
                 CategoryVM.Category.Name = newName;
+                // The recipes' updates rebuilt the list before this rename; rebuilt again, it
+                // lists the new name once.
+                VMLocator.CookDiaryManagerVMStatic.CookDiaryVM.UpdateCustomCategories();
             }
             base.yesExecute();
         }

@@ -16,15 +16,21 @@ namespace landavex.CookDiary.ViewModels
         private string initialCulture;
         private bool ingredientsFirst;
         private int saveInterval;
+        private bool autoLogin;
+        private bool autoSync;
+        private int syncInterval;
         private DayOfWeek firstDayOfWeek;
         private bool improveProduct;
 
         public OptionsViewModel()
         {
-            // Keeps the UI culture name as it was on opening, so cancelling can restore it.
-            initialCulture = CultureInfo.CurrentUICulture.Name;
+            // Keeps the chosen culture as it was on opening, so cancelling can restore it.
+            initialCulture = Settings.Default.CultureNew;
             IngredientsFirst = Settings.Default.IngredientsFirst;
             SaveInterval = Settings.Default.SaveInterval;
+            AutoLogin = Settings.Default.AutoLogin;
+            AutoSync = Settings.Default.AutoSync;
+            SyncInterval = Settings.Default.SyncInterval;
             firstDayOfWeek = Settings.Default.FirstDayOfWeek;
             improveProduct = Settings.Default.ImproveProduct;
         }
@@ -74,6 +80,45 @@ namespace landavex.CookDiary.ViewModels
             {
                 saveInterval = value;
                 RaisePropertyChanged("SaveInterval");
+            }
+        }
+
+        public bool AutoLogin
+        {
+            get
+            {
+                return autoLogin;
+            }
+            set
+            {
+                autoLogin = value;
+                RaisePropertyChanged("AutoLogin");
+            }
+        }
+
+        public bool AutoSync
+        {
+            get
+            {
+                return autoSync;
+            }
+            set
+            {
+                autoSync = value;
+                RaisePropertyChanged("AutoSync");
+            }
+        }
+
+        public int SyncInterval
+        {
+            get
+            {
+                return syncInterval;
+            }
+            set
+            {
+                syncInterval = value;
+                RaisePropertyChanged("SyncInterval");
             }
         }
 
@@ -147,18 +192,22 @@ namespace landavex.CookDiary.ViewModels
             // Settings are written before the messages go out, so receivers read the new values.
             Settings.Default.IngredientsFirst = IngredientsFirst;
             Settings.Default.SaveInterval = SaveInterval;
+            Settings.Default.AutoLogin = AutoLogin;
+            Settings.Default.AutoSync = AutoSync;
+            Settings.Default.SyncInterval = SyncInterval;
             Settings.Default.FirstDayOfWeek = FirstDayOfWeek;
             Settings.Default.ImproveProduct = ImproveProduct;
             Messenger.Default.Send<OptionsChangedMessage>(new OptionsChangedMessage());
             Messenger.Default.Send<AutoSaveIntervalChangedMessage>(new AutoSaveIntervalChangedMessage());
+            Messenger.Default.Send<AutoSyncIntervalChangedMessage>(new AutoSyncIntervalChangedMessage());
             Messenger.Default.Send<FirstDayOfWeekChangedMessage>(new FirstDayOfWeekChangedMessage());
             base.yesExecute();
         }
 
         protected override void noExecute()
         {
-            // Writes back the culture name captured in the constructor.
-            SetCulture(initialCulture);
+            // Writes back the culture captured in the constructor, even an empty one.
+            Settings.Default.CultureNew = initialCulture;
             base.noExecute();
         }
 

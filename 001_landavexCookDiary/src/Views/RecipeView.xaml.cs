@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using GalaSoft.MvvmLight.Messaging;
+using landavex.CookDiary.Properties;
 using landavex.CookDiary.ViewModels;
 
 namespace landavex.CookDiary.Views
@@ -13,6 +15,18 @@ namespace landavex.CookDiary.Views
         public RecipeView()
         {
             InitializeComponent();
+            OrderIngredientsAndInstructions(null);
+            Messenger.Default.Register<OptionsChangedMessage>(this, OrderIngredientsAndInstructions);
+        }
+
+        /// <summary>
+        /// The block the option "Ingredients first" names comes first.
+        /// </summary>
+        private void OrderIngredientsAndInstructions(OptionsChangedMessage msg)
+        {
+            UIElement first = Settings.Default.IngredientsFirst ? (UIElement)Ingredients : Instructions;
+            IngredientsAndInstructions.Children.Remove(first);
+            IngredientsAndInstructions.Children.Insert(0, first);
         }
 
         /// <summary>

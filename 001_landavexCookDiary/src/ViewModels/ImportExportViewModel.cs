@@ -294,9 +294,8 @@ namespace landavex.CookDiary.ViewModels
                         // Folders in either recipe root are passed over.
                         foreach (Recipe recipe in cookDiary.RecipeRoot.Folder.Children.OfType<Recipe>())
                         {
-                            // SingleOrDefault throws InvalidOperationException when two existing
-                            // recipes share the name; the outer handler catches it.
-                            Recipe existingRecipe = this.CookDiaryVM.CookDiary.RecipeRoot.Children.SingleOrDefault(recipe_ => (recipe_ as Recipe)?.Name == recipe.Name) as Recipe;
+                            // When existing recipes share the name, the first of them is taken.
+                            Recipe existingRecipe = this.CookDiaryVM.CookDiary.RecipeRoot.Children.FirstOrDefault(recipe_ => (recipe_ as Recipe)?.Name == recipe.Name) as Recipe;
 
                             if (existingRecipe == null ||
                                 this.OverwriteRecipes)

@@ -323,8 +323,14 @@ namespace landavex.CookDiary.ViewModels
                 return notifyMail ?? (notifyMail = new RelayCommand(notifyMailExecute));
             }
         }
+        /// <summary>
+        /// Opens a new mail in the user's mail program: the item's name as subject, Message and
+        /// ShareLink as body.
+        /// </summary>
         public void notifyMailExecute()
         {
+            string body = Message + Environment.NewLine + ShareLink;
+            Process.Start(new ProcessStartInfo("mailto:?subject=" + Uri.EscapeDataString(ItemVM.Item.Name) + "&body=" + Uri.EscapeDataString(body)));
         }
         #endregion // NotifyMail command
         #endregion // Public Properties

@@ -40,40 +40,46 @@ namespace Lordevan.Wpf
             // A path with no matching resource throws here rather than returning default(T).
             StreamResourceInfo streamInfo = Application.GetResourceStream(new Uri(path, UriKind.Relative));
 
-            // Only exact XAML content is parsed; any other non-image content type falls through
-            // and returns default(T).
-            if (streamInfo.ContentType == "application/xaml+xml")
+            try
             {
-                //  This is BAML (XAML) content
-                ret = (T)XamlReader.Load(streamInfo.Stream);
+                // Only exact XAML content is parsed; any other non-image content type falls through
+                // and returns default(T).
+                if (streamInfo.ContentType == "application/xaml+xml")
+                {
+                    //  This is BAML (XAML) content
+                    ret = (T)XamlReader.Load(streamInfo.Stream);
+                }
+                else if (streamInfo.ContentType.IndexOf("image") >= 0)
+                {
+                    //  This is image content
+                    BitmapImage image = new BitmapImage();
+                    // The stream is closed below, so OnLoad decodes the whole image now.
+                    image.BeginInit();
+                    image.CacheOption = BitmapCacheOption.OnLoad;
+                    image.StreamSource = streamInfo.Stream;
+                    image.EndInit();
+
+                    // Image content requested as any type other than ImageSource or Image returns
+                    // default(T), though the bitmap was still decoded.
+                    if (typeof(T) == typeof(ImageSource))
+                    {
+                        //  Caller expects to retrieve an ImageSource object
+                        ret = (T)(object)image;
+                    }
+                    else if (typeof(T) == typeof(Image))
+                    {
+                        //  Caller expects to retrieve an Image object
+                        ret = (T)(object)new Image { Source = image };
+                    }
+                }
             }
-            else if (streamInfo.ContentType.IndexOf("image") >= 0)
+            finally
             {
-                //  This is image content
-                BitmapImage image = new BitmapImage();
-                // The stream is closed below, so OnLoad decodes the whole image now.
-                image.BeginInit();
-                image.CacheOption = BitmapCacheOption.OnLoad;
-                image.StreamSource = streamInfo.Stream;
-                image.EndInit();
-
-                // Image content requested as any type other than ImageSource or Image returns
-                // default(T), though the bitmap was still decoded.
-                if (typeof(T) == typeof(ImageSource))
-                {
-                    //  Caller expects to retrieve an ImageSource object
-                    ret = (T)(object)image;
-                }
-                else if (typeof(T) == typeof(Image))
-                {
-                    //  Caller expects to retrieve an Image object
-                    ret = (T)(object)new Image { Source = image };
-                }
+                // The stream is released on every path, including when nothing was returned or
+                // parsing, decoding or the cast threw.
+                streamInfo.Stream.Close();
+                streamInfo.Stream.Dispose();
             }
-
-            // The stream is released on every path, including when nothing was returned.
-            streamInfo.Stream.Close();
-            streamInfo.Stream.Dispose();
 
             return ret;
         }

@@ -32,7 +32,7 @@ namespace CookDiary.Tests
         }
 
         [Fact]
-        public void IteratorsSkipYearZeroAndStartAtTheFirstMonth()
+        public void IteratorsSkipYearZeroAndStartAtTheStartDate()
         {
             IEnumerable<int> years = EraDateTimeIterators.YearIterator(Date(Era.BC, 2), Date(Era.AD, 2)).Cast<EraDateTime>().Select(d => d.SignedYear);
             Assert.Equal(new[] { -2, -1, 1, 2 }, years);
@@ -40,6 +40,10 @@ namespace CookDiary.Tests
             List<EraDateTime> months = EraDateTimeIterators.MonthIterator(Date(Era.AD, 2000, 6, 15), Date(Era.AD, 2001, 2)).Cast<EraDateTime>().ToList();
             Assert.Equal(new DateTime(2000, 6, 1), months.First().DateTime);
             Assert.Equal(7 + 12, months.Count);
+
+            List<EraDateTime> days = EraDateTimeIterators.DayIterator(Date(Era.AD, 2000, 6, 15), Date(Era.AD, 2000, 12)).Cast<EraDateTime>().ToList();
+            Assert.Equal(new DateTime(2000, 6, 15), days.First().DateTime);
+            Assert.Equal(new DateTime(2000, 7, 1), days[16].DateTime);
         }
 
         [Fact]

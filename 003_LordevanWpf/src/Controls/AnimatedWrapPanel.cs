@@ -78,10 +78,12 @@ namespace Lordevan.Wpf.Controls
                 transform.ScaleX = 0.9;
                 transform.ScaleY = 0.9;
 
+                // The new animation replaces the previous one from its current value, so clocks do
+                // not pile up over many arranges.
                 transform.BeginAnimation(ScaleTransform.ScaleXProperty, new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(animationMillseconds)),
-                    HandoffBehavior.Compose);
+                    HandoffBehavior.SnapshotAndReplace);
                 transform.BeginAnimation(ScaleTransform.ScaleYProperty, new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(animationMillseconds)),
-                    HandoffBehavior.Compose);
+                    HandoffBehavior.SnapshotAndReplace);
 
                 x = x + element.DesiredSize.Width;
 

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -25,12 +26,15 @@ namespace Lordevan.Wpf.Controls
 		{			
 			Size requiredSize = new Size(0, 0);
 			Size infiniteSize = new Size(double.PositiveInfinity, double.PositiveInfinity);
+			Size largestChild = new Size(0, 0);
 
 			foreach (UIElement child in Children)
 			{
 				// Children are measured without limits so each has a DesiredSize, even though
 				// arrange ignores it.
 				child.Measure(infiniteSize);
+				largestChild.Width = Math.Max(largestChild.Width, child.DesiredSize.Width);
+				largestChild.Height = Math.Max(largestChild.Height, child.DesiredSize.Height);
 			}
 
 			// With no children the panel asks for no space.
@@ -47,6 +51,13 @@ namespace Lordevan.Wpf.Controls
 					requiredSize.Height = availableSize.Height / Children.Count;
 					break;
 			}			
+
+			// An unbounded side, as in a ScrollViewer or StackPanel, asks for equal slots as large
+			// as the largest child instead of an infinite size.
+			if (double.IsInfinity(requiredSize.Width))
+				requiredSize.Width = largestChild.Width * (Orientation == System.Windows.Controls.Orientation.Horizontal ? Children.Count : 1);
+			if (double.IsInfinity(requiredSize.Height))
+				requiredSize.Height = largestChild.Height * (Orientation == System.Windows.Controls.Orientation.Vertical ? Children.Count : 1);
 
 			return requiredSize;
 		}

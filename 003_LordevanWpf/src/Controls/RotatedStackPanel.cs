@@ -40,9 +40,9 @@ namespace Lordevan.Wpf.Controls
 
 			if (Children == null || Children.Count == 0) return finalSize;
 
-			// Slots are sized so VisibleItemCount items fill the height: 300 high with 3 visible
-			// gives 100 each.
-			double itemSize = ActualHeight / VisibleItemCount;
+			// Slots are sized so VisibleItemCount items fill the height being arranged: 300 high
+			// with 3 visible gives 100 each.
+			double itemSize = finalSize.Height / VisibleItemCount;
 
 			for (int i = 0; i < Children.Count; i++)
 			{

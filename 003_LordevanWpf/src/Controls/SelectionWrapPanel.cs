@@ -75,13 +75,16 @@ namespace Lordevan.Wpf.Controls
         }
 
         /// <summary>
-        /// Runs on each arrange, so handlers are added again every pass and a child's handlers fire
-        /// once per arrange that has occurred since it was added.
+        /// Runs on each arrange. Each handler is removed before it is added, so a child keeps one
+        /// of each however many arranges there are.
         /// </summary>
         protected void HookUpEvents()
         {
             foreach (UIElement ui in InternalChildren)
             {
+                ui.MouseLeave -= child_MouseLeave;
+                ui.MouseEnter -= child_MouseEnter;
+                ui.MouseDown -= child_MouseDown;
                 ui.MouseLeave += child_MouseLeave;
                 ui.MouseEnter += child_MouseEnter;
                 ui.MouseDown += child_MouseDown;

@@ -56,8 +56,9 @@ namespace Lordevan.Wpf.Timeline
                 // BC years use the leap rules of the AD year with the same number, so February of
                 // 4 BC has 29 days.
                 int daysInMonth = DateTime.DaysInMonth(monthEra.DateTime.Year, monthEra.DateTime.Month);
-                // MonthIterator always yields day 1, so every month starts from its first day.
-                int firstDay = monthEra.DateTime.Day;
+                // MonthIterator always yields day 1, so every month starts from its first day,
+                // except the start's own month, which starts on the start day.
+                int firstDay = monthEra.SignedYear == start.SignedYear && monthEra.DateTime.Month == start.DateTime.Month ? start.DateTime.Day : monthEra.DateTime.Day;
 
                 for (int currentDay = firstDay; currentDay <= daysInMonth; currentDay++)
                 {

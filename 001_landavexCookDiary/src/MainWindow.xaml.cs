@@ -115,8 +115,13 @@ namespace landavex.CookDiary
         private void Window_SizeChanged( object sender, SizeChangedEventArgs e )
         {
             CookingViewContainer.ScrollToHome();
-            global::landavex.CookDiary.Properties.Settings.Default.MainWindowWidth = e.NewSize.Width;
-            global::landavex.CookDiary.Properties.Settings.Default.MainWindowHeight = e.NewSize.Height;
+            // Only the normal state's size is recorded, so a maximized size never replaces the
+            // restored size.
+            if( this.WindowState == WindowState.Normal )
+            {
+                global::landavex.CookDiary.Properties.Settings.Default.MainWindowWidth = e.NewSize.Width;
+                global::landavex.CookDiary.Properties.Settings.Default.MainWindowHeight = e.NewSize.Height;
+            }
             global::landavex.CookDiary.Properties.Settings.Default.MainWindowMaximized = ( this.WindowState == WindowState.Maximized );
         }
 

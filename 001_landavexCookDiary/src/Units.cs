@@ -41,6 +41,7 @@ namespace landavex.CookDiary
 
             var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("landavex.CookDiary.Resources.Units.xml");
             var xDoc = XDocument.Load(stream);
+            stream.Dispose();
         } 
 
         public static List<Unit> UnitList { get; private set; }

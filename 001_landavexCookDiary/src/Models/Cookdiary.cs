@@ -245,9 +245,11 @@ namespace landavex.CookDiary.Models
                 {
                     if (File.Exists(Common.SampleDiaryFileName))
                     {
-                        ZipFile zipFile = new ZipFile(Common.SampleDiaryFileName);
-                        // Samples are unpacked into the diary directory before loading.
-                        zipFile.ExtractAll(Common.MyCookDiaryDirectory);
+                        using (ZipFile zipFile = new ZipFile(Common.SampleDiaryFileName))
+                        {
+                            // Samples are unpacked into the diary directory before loading.
+                            zipFile.ExtractAll(Common.MyCookDiaryDirectory);
+                        }
                     }
                     // Runs even when the sample archive is absent, reloading whatever diary file
                     // already exists.

@@ -42,6 +42,7 @@ namespace landavex.CookDiary.Models
                 Stream ressourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("landavex.CookDiary.Resources.Countries.csv");
                 StreamReader reader = new StreamReader(ressourceStream, Encoding.Default);
                 string[] splittedContent = reader.ReadToEnd().Split(new string[] { "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+                reader.Close();
 
                 foreach (string content in splittedContent)
                 {

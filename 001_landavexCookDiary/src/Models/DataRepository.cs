@@ -61,6 +61,7 @@ namespace landavex.CookDiary.Models
             if (reader != null)
             {
                 var readtoend = reader.ReadToEnd();
+                reader.Close();
                 var titles = readtoend.Split(sep, System.StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (string title in titles)
@@ -84,6 +85,7 @@ namespace landavex.CookDiary.Models
             if (reader != null)
             {
                 var readtoend = reader.ReadToEnd();
+                reader.Close();
                 var titles = readtoend.Split(sep, System.StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (string title in titles)

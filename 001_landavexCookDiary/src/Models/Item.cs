@@ -298,12 +298,12 @@ namespace landavex.CookDiary.Models
             {
                 Name = String.Empty;
                 Description = String.Empty;
-                // A missing file returns true with empty fields. Load's result is ignored, so only
-                // exceptions give false.
+                // A missing file returns true with empty fields. A file that does not load, for
+                // example one missing an expected element, gives false.
                 if (File.Exists(fileName))
                 {
                     XDocument doc = XDocument.Load(fileName);
-                    Load(doc.Root);
+                    if (!Load(doc.Root)) return false;
                 }
             }
             catch (Exception)

@@ -708,10 +708,16 @@ namespace landavex.CookDiary.ViewModels
                     // Folders are ordered by name only, whichever sort mode is active.
                     this.AllFolders.SortDescriptions.Add(new SortDescription("Item.Name", _listSortDirection));
                     // Keeps only folder view models, so AllFolders lists subfolders and no other
-                    // items.
-                    this.AllFolders.Filter += (sender, e) => { e.Accepted = (e.Item is FolderViewModel); };
+                    // items. Removed first, so each sort leaves one handler.
+                    this.AllFolders.Filter -= AllFolders_Filter;
+                    this.AllFolders.Filter += AllFolders_Filter;
                 }
         }
+        }
+
+        private void AllFolders_Filter(object sender, FilterEventArgs e)
+        {
+            e.Accepted = (e.Item is FolderViewModel);
         }
 
         private void DeleteFile(string fileName)

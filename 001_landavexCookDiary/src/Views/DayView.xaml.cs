@@ -206,10 +206,9 @@ namespace landavex.CookDiary.Views
             Point mousePos = e.GetPosition(null);
             Vector diff = this.mouseStartPosition - mousePos;
 
-            // Both the horizontal and the vertical move must pass the system thresholds before a
-            // drag starts.
-            if (e.LeftButton == MouseButtonState.Pressed && Math.Abs(diff.X) > SystemParameters.MinimumHorizontalDragDistance &&
-                Math.Abs(diff.Y) > SystemParameters.MinimumVerticalDragDistance)
+            // A drag starts once the horizontal or the vertical move passes its system threshold.
+            if (e.LeftButton == MouseButtonState.Pressed && (Math.Abs(diff.X) > SystemParameters.MinimumHorizontalDragDistance ||
+                Math.Abs(diff.Y) > SystemParameters.MinimumVerticalDragDistance))
             {
                 // Get the data object of the dragged item.
                 var dataObj = new DataObject("ItemViewModel", (sender as FrameworkElement).DataContext as ItemViewModel);

@@ -211,9 +211,9 @@ namespace landavex.CookDiary.Views
                 Point currentPosition = e.GetPosition(null);
                 Vector diff = mouseStartPosition - currentPosition;
 
-                // Both axes must pass the system drag distance. A move straight sideways with no
-                // vertical change therefore never starts a drag.
-                if (e.LeftButton == MouseButtonState.Pressed && (Math.Abs(diff.X) > SystemParameters.MinimumHorizontalDragDistance) && (Math.Abs(diff.Y) > SystemParameters.MinimumVerticalDragDistance))
+                // Either axis passing its system drag distance starts a drag, so a move straight
+                // sideways does too.
+                if (e.LeftButton == MouseButtonState.Pressed && ((Math.Abs(diff.X) > SystemParameters.MinimumHorizontalDragDistance) || (Math.Abs(diff.Y) > SystemParameters.MinimumVerticalDragDistance)))
                 {
                     StartDragInProcAdorner(e, sender);
                 }

@@ -79,7 +79,8 @@ namespace landavex.CookDiary
                         // Only the width is set, so decoding keeps the aspect ratio and caps
                         // memory at 300 pixels wide.
                         bitmap.DecodePixelWidth = 300;
-                        if (File.Exists(uri.AbsolutePath))
+                        // A relative URI has no AbsolutePath; it is loaded through UriSource below.
+                        if (uri.IsAbsoluteUri && File.Exists(uri.AbsolutePath))
                         {
                             // Local files are copied fully into memory, so the file is closed once
                             // ReadAllBytes returns. The stream stays open because DelayCreation
@@ -138,11 +139,12 @@ namespace landavex.CookDiary
         {
             // Preset so callers still get a usable name when nothing is written.
             destImageFileName = fileName;
+            SysDraw.Image image = null;
+            SysDraw.Image smallervImage = null;
             try
             {
                 // load and resize image
-                SysDraw.Image image = SysDraw.Image.FromFile(fileName);
-                SysDraw.Image smallervImage;
+                image = SysDraw.Image.FromFile(fileName);
                 if (image != null && ImageTools.ShrinkImage(image, new SysDraw.Size(newImageSize, newImageSize), out smallervImage))
                 {
                     // The source is released before saving, because FromFile keeps the file locked
@@ -181,6 +183,12 @@ namespace landavex.CookDiary
             {
                 Microsoft.Windows.Controls.MessageBox.Show(landavex.CookDiary.Localization.Resources.PictureLoadError + "\r\n" + ex.Message, landavex.CookDiary.Localization.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
+            }
+            finally
+            {
+                // Both images are released on every path; disposing the source twice is harmless.
+                if (image != null) image.Dispose();
+                if (smallervImage != null) smallervImage.Dispose();
             }
             return false;
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -9,8 +10,8 @@ using Resources = landavex.CookDiary.Localization.Resources;
 namespace CookDiary.Tests
 {
     /// <summary>
-    /// The model layer that runs without WPF: Meal-Master line tests, category strings and the
-    /// recipe rating as a recipe saves and loads them.
+    /// The model layer that runs without WPF: Meal-Master line tests, category strings, the
+    /// recipe rating as a recipe saves and loads them, and nutrition labels and values.
     /// </summary>
     public class ModelsTests
     {
@@ -99,6 +100,30 @@ namespace CookDiary.Tests
             loaded.Load(new BinaryReader(stream));
 
             Assert.Equal(1, loaded.Value);
+        }
+
+        [Fact]
+        public void NutritionLabelsRoundTripThroughTheirElements()
+        {
+            var label = new NutritionLabel("1", "Calories") { Visible = true, DailyMaximum = 2000 };
+            var loadedLabel = new NutritionLabel("0", string.Empty);
+            loadedLabel.Load(label.Save());
+            Assert.Equal(2000, loadedLabel.DailyMaximum);
+
+            // The value is saved in the invariant form and must read back the same in a culture
+            // with a decimal comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var loadedData = new NutritionData(null);
+                loadedData.Load(new NutritionData(null, "1") { Value = 1.5 }.Save());
+                Assert.Equal(1.5, loadedData.Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

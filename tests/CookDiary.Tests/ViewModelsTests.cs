@@ -1,15 +1,17 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using landavex.CookDiary;
+using landavex.CookDiary.Models;
 using landavex.CookDiary.ViewModels;
 using Xunit;
 
 namespace CookDiary.Tests
 {
     /// <summary>
-    /// The view model parts that run without WPF: the SkyDrive file names the phone sync compares
-    /// and the update check.
+    /// The view model parts that run without WPF: the SkyDrive file names the phone sync compares,
+    /// the update check and the rating stars.
     /// </summary>
     public class ViewModelsTests
     {
@@ -52,6 +54,18 @@ namespace CookDiary.Tests
             Assert.True(answered.Task.IsCompleted);
             Assert.Equal(updatesAvailable, checkForUpdateVM.UpdatesAvailable);
             Assert.Equal(updatesAvailable ? "http://setup.test/setup.exe" : null, checkForUpdateVM.UpdateUrl);
+        }
+
+        [Fact]
+        public void ClickedRatingShowsTheSameItemsCheckedWhenBuiltAgain()
+        {
+            var ratingVM = new RatingViewModel(new Rating(0, 3, 1));
+
+            ratingVM.Check.Execute(ratingVM.RatingItems[2]);
+            var rebuiltVM = new RatingViewModel(ratingVM.Rating);
+
+            Assert.Equal(2, ratingVM.Rating.Value);
+            Assert.Equal(ratingVM.RatingItems.Select(item => item.IsChecked), rebuiltVM.RatingItems.Select(item => item.IsChecked));
         }
     }
 }

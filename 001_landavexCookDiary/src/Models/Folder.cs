@@ -125,7 +125,7 @@ namespace landavex.CookDiary.Models
 			base.Save(writer);
 			if (writer != null)
 			{
-				writer.Write(ChildrenFlat.Count);
+				writer.Write(Children.Count);
 				foreach (Item child in Children)
 				{
 					SaveChild(writer, child);
@@ -231,9 +231,7 @@ namespace landavex.CookDiary.Models
 			List<Item> ClonedChildren = new List<Item>();
 			foreach (Item child in Children)
 			{
-				Folder parentFolder = parent as Folder;
-				if (parentFolder != null) child.Clone(cookDiary, parentFolder);
-				ClonedChildren.Add(child);
+				ClonedChildren.Add(child.Clone(cookDiary, parent));
 			}
 			return ClonedChildren;
 		}

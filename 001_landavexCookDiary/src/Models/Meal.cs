@@ -62,9 +62,11 @@ namespace landavex.CookDiary.Models
             {
                 // Two-letter day name and three-letter month name in the UI culture, e.g. Monday 3
                 // March in English gives "Mo, 3. Mar". MonthNames is zero-based, hence Month - 1.
-                // A name shorter than 2 or 3 characters makes Substring throw.
-                return CultureInfo.CurrentUICulture.DateTimeFormat.DayNames[(int)this.Date.DayOfWeek].Substring(0, 2) + ", " +
-                    this.Date.Day + ". " + CultureInfo.CurrentUICulture.DateTimeFormat.MonthNames[this.Date.Month - 1].Substring(0, 3);
+                // A shorter name, such as a two-character month name, is taken whole.
+                string dayName = CultureInfo.CurrentUICulture.DateTimeFormat.DayNames[(int)this.Date.DayOfWeek];
+                string monthName = CultureInfo.CurrentUICulture.DateTimeFormat.MonthNames[this.Date.Month - 1];
+                return dayName.Substring(0, Math.Min(2, dayName.Length)) + ", " +
+                    this.Date.Day + ". " + monthName.Substring(0, Math.Min(3, monthName.Length));
             }
         }
 
@@ -201,9 +203,8 @@ namespace landavex.CookDiary.Models
             {
                 try
                 {
-                    // Written with the current culture's date format. Load parses with the current
-                    // culture too, so the round trip relies on the same culture.
-                    element.Add(new XElement(XName.Get("date"), this.Date.ToString()));
+                    // Written in the sortable form, which ParseDate reads in any culture.
+                    element.Add(new XElement(XName.Get("date"), this.Date.ToString("s", CultureInfo.InvariantCulture)));
                 }
                 catch (Exception)
                 {
@@ -222,7 +223,7 @@ namespace landavex.CookDiary.Models
                 // date, so the save name must already be consumed before it is called.
                 writer.Write(this.SaveName);
                 base.Save(writer);
-                writer.Write(this.Date.ToString());
+                writer.Write(this.Date.ToString("s", CultureInfo.InvariantCulture));
             }
         }
 
@@ -235,7 +236,7 @@ namespace landavex.CookDiary.Models
                     if (element != null)
                     {
                         // A missing date element throws here and makes Load return false.
-                        this.Date = DateTime.Parse(element.Element(XName.Get("date")).Value);
+                        this.Date = ParseDate(element.Element(XName.Get("date")).Value);
                     }
                 }
                 catch (Exception)
@@ -255,8 +256,18 @@ namespace landavex.CookDiary.Models
 
             if (reader != null)
             {
-                this.Date = DateTime.Parse(reader.ReadString());
+                this.Date = ParseDate(reader.ReadString());
             }
+        }
+
+        /// <summary>
+        /// Reads the sortable form Save writes; dates saved by earlier versions in the current
+        /// culture's format are read as before.
+        /// </summary>
+        private static DateTime ParseDate(string text)
+        {
+            DateTime date;
+            return DateTime.TryParseExact(text, "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : DateTime.Parse(text);
         }
 
         /// <summary>

@@ -85,7 +85,8 @@ namespace landavex.CookDiary.Models
                 return new XElement("nutritionlabel",
                     new XElement("id", this.Id),
                     new XElement("name", this.Name),
-                    new XElement("visible", this.Visible));
+                    new XElement("visible", this.Visible),
+                    new XElement("dailymaximum", this.DailyMaximum));
             }
             catch (System.Exception exception)
             {
@@ -95,7 +96,8 @@ namespace landavex.CookDiary.Models
 
         /// <summary>
         /// Name is reset first. A missing id, name or visible element throws. Visible must be text
-        /// Convert.ToBoolean accepts, such as "true" or "False".
+        /// Convert.ToBoolean accepts, such as "true" or "False". Without a dailymaximum element
+        /// (files saved before it was kept) the daily maximum stays as it is.
         /// </summary>
         public virtual void Load(XElement element)
         {
@@ -106,6 +108,8 @@ namespace landavex.CookDiary.Models
                 this.Id = element.Element("id").Value;
                 this.Name = element.Element("name").Value;
                 this.Visible = Convert.ToBoolean(element.Element("visible").Value);
+                var _dailyMaximum = element.Element("dailymaximum");
+                if (_dailyMaximum != null) this.DailyMaximum = Convert.ToInt32(_dailyMaximum.Value);
             }
         }
     }
@@ -203,7 +207,8 @@ namespace landavex.CookDiary.Models
                 var _id = element.Element("id");
                 if (_id != null) this.Id = _id.Value;
                 var _value = element.Element("value");
-                if (_value != null) this.Value = Convert.ToDouble(_value.Value);
+                // Save writes the value in the invariant form, whatever the culture.
+                if (_value != null) this.Value = Convert.ToDouble(_value.Value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

@@ -38,6 +38,8 @@ namespace landavex.CookDiary.Models
 		public Recipe(CookDiary cookDiary, string name, Item parent)
 			: base(cookDiary, parent)
 		{
+			// An empty name keeps the InitialName the base constructor gave.
+			if (name != string.Empty) Name = name;
 			Country = new Country();
 			Servings = 1;
 			Ranking = new Rating(1, 3, 2);
@@ -45,6 +47,12 @@ namespace landavex.CookDiary.Models
 			NutritionData = string.Empty;
 			Instructions = string.Empty;
 			Ingredients = string.Empty;
+			// The binary writer rejects null strings, so a new recipe saves empty ones.
+			Duration = string.Empty;
+			Source = string.Empty;
+			License = string.Empty;
+			LicenseLink = string.Empty;
+			Comments = string.Empty;
 			Categories = new List<Category>();
 			backgroundImageLoadWorker = new BackgroundWorker();
 			InitRecipe();
@@ -460,8 +468,9 @@ namespace landavex.CookDiary.Models
 				{
 					return false;
 				}
+				return true;
 			}
-			return true;
+			return false;
 		}
 		//-----------------------------------------------------------------
 		public ImageSource ImageSource

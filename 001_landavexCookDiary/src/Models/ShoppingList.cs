@@ -8,7 +8,7 @@ namespace landavex.CookDiary.Models
 {
     public class ShoppingList : Item
     {
-        private string ingredients;
+        private string ingredients = string.Empty;
         private DateTime? startDate = null;
         private DateTime? endDate = null;
         private ObservableCollection<ShoppingListEntry> entries;
@@ -250,8 +250,9 @@ namespace landavex.CookDiary.Models
                 {
                     return false;
                 }
+                return true;
             }
-            return true;
+            return false;
         }
     }
 }

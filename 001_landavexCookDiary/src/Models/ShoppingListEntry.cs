@@ -43,8 +43,9 @@ namespace landavex.CookDiary.Models
                     if (element != null) Bought = Convert.ToBoolean(element.Element("bought").Value);
                 }
                 catch (Exception) { return false; }
+                return true;
             }
-            return true;
+            return false;
         }
         #endregion save/load
     }

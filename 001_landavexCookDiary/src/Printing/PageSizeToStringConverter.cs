@@ -98,11 +98,12 @@ namespace landavex.CookDiary.Printing
                 if (pageMediaSize != null && pageMediaSizes != null)
                 {
                     // Matching is by name only. SingleOrDefault throws if two entries share a
-                    // name, and First throws on an empty list.
+                    // name. Without a match the first size is taken, or null when the printer
+                    // offers none of the listed sizes.
                     var pmsFound = pageMediaSizes.SingleOrDefault(pms => pms.PageMediaSizeName == pageMediaSize.PageMediaSizeName);
                     if (pmsFound == null)
                     {
-                        return pageMediaSizes.First();
+                        return pageMediaSizes.FirstOrDefault();
                     }
                     else
                     {

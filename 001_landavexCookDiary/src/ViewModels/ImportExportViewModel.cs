@@ -179,20 +179,23 @@ namespace landavex.CookDiary.ViewModels
                     // directory is deleted, so the replaced data can still be restored.
                     this.CookDiaryVM.Backup(Path.Combine(Common.MyCookDiaryBackupDirectory, "restore_" + Guid.NewGuid().ToString() + "_backup.cookdiary"));
 
-                    // Deleting and recreating the directory leaves none of the replaced diary's
-                    // files next to the restored ones.
-                    Directory.Delete(Common.MyCookDiaryDirectory, true);
-                    Directory.CreateDirectory(Common.MyCookDiaryDirectory);
-                    ZipFile zip = new ZipFile(fileName);
+                    using (ZipFile zip = new ZipFile(fileName))
+                    {
+                        string extractDirectory = Path.GetTempPath(); //extract to a temporary directory first.
+                        ExtractAllWithin(zip, extractDirectory);
 
-                    string extractDirectory = Path.GetTempPath(); //extract to a temporary directory first.
-                    ExtractAllWithin(zip, extractDirectory);
+                        //load the restored cookdiary.xml to be able to save it again so we do not create a backup than cannot be restored again.
+                        this.CookDiaryVM.CookDiary.Load(Path.Combine(extractDirectory, "cookdiary.xml"));
 
-                    //load the restored cookdiary.xml to be able to save it again so we do not create a backup than cannot be restored again.
-                    this.CookDiaryVM.CookDiary.Load(Path.Combine(extractDirectory, "cookdiary.xml"));
+                        // Deleting and recreating the directory leaves none of the replaced diary's
+                        // files next to the restored ones. It happens only once the archive has
+                        // opened and extracted, so a corrupt archive leaves the diary in place.
+                        Directory.Delete(Common.MyCookDiaryDirectory, true);
+                        Directory.CreateDirectory(Common.MyCookDiaryDirectory);
 
-                    //then we can copy the files to its destination directory.
-                    ExtractAllWithin(zip, Common.MyCookDiaryDirectory); 
+                        //then we can copy the files to its destination directory.
+                        ExtractAllWithin(zip, Common.MyCookDiaryDirectory); 
+                    }
 
                     // A diary of version 3 or lower is saved again right after extraction, so
                     // cookdiary.xml is rewritten from the loaded model.
@@ -254,9 +257,11 @@ namespace landavex.CookDiary.ViewModels
                     CookDiary.Models.CookDiary importedCookDiary = new CookDiary.Models.CookDiary(this.CookDiaryVM.CookDiaryManagerVM.CookDiaryManager);
 
                     //extract
-                    ZipFile zip = new ZipFile(dlg.FileName);
                     string extractDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()); //extract to a temporary directory first.
-                    ExtractAllWithin(zip, extractDirectory);
+                    using (ZipFile zip = new ZipFile(dlg.FileName))
+                    {
+                        ExtractAllWithin(zip, extractDirectory);
+                    }
 
                     importedCookDiary.Load(Path.Combine(extractDirectory, "cookdiary.xml"));
 

@@ -238,15 +238,12 @@ namespace landavex.CookDiary.ViewModels
             set
             {
                 // There is no equality check, so the same value is still pushed to all recipes
-                // again.
+                // again: those placed directly in the menu and those in its courses.
                 shoppingListServings = value;
                 RaisePropertyChanged("ShoppingListServings");
-                foreach (CourseViewModel courseVM in All)
+                foreach (RecipeViewModel recipeVM in AllRecipeVMs)
                 {
-                    foreach (RecipeViewModel recipeVM in courseVM.All)
-                    {
-                        recipeVM.ShoppingListServings = value;
-                    }
+                    recipeVM.ShoppingListServings = value;
                 }
             }
         }

@@ -58,9 +58,9 @@ namespace landavex.CookDiary.ViewModels
 
         private void checkExecute(RatingItemViewModel ratingItemVM)
         {
-            // Clicking the item at index 2 checks items 0 to 2 and sets Value to 3. Value is index
-            // + 1 whatever Min is. An item not in the list leaves the checks alone and sets Value
-            // to 0.
+            // Clicking the item at index 2 checks items 0 to 2 and sets Value to Min + 2, e.g. 3
+            // for Min 1, the value the constructor checks the same items for. An item not in the
+            // list leaves the checks alone and sets Value to Min - 1.
             int index = this.RatingItems.IndexOf(ratingItemVM);
 
             if (index != -1)
@@ -71,7 +71,7 @@ namespace landavex.CookDiary.ViewModels
                 }
             }
 
-            this.Rating.Value = index + 1;
+            this.Rating.Value = index + this.Rating.Min;
         }
         #endregion
     }

@@ -333,11 +333,15 @@ namespace landavex.CookDiary.ViewModels
         {
             IDataObject data = Clipboard.GetDataObject();
             // GetTempFileName creates an empty file; the bitmap goes to that name with ".bmp"
-            // appended, e.g. "tmpA1.tmp" becomes "tmpA1.tmp.bmp".
-            string fileName = Path.GetTempFileName()+".bmp";
-            Image image = (Image) data.GetData(DataFormats.Bitmap, true);
-            image.Save(fileName, System.Drawing.Imaging.ImageFormat.Bmp);
+            // appended, e.g. "tmpA1.tmp" becomes "tmpA1.tmp.bmp". Both are deleted once the
+            // picture has been copied into the diary.
+            string tempFileName = Path.GetTempFileName();
+            string fileName = tempFileName + ".bmp";
+            using (Image image = (Image) data.GetData(DataFormats.Bitmap, true))
+                image.Save(fileName, System.Drawing.Imaging.ImageFormat.Bmp);
             TryOptimizeAndUseImage(fileName);
+            File.Delete(fileName);
+            File.Delete(tempFileName);
         }
 
 		RelayCommand<string> useImage; 
@@ -369,10 +373,11 @@ namespace landavex.CookDiary.ViewModels
             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
             try
             {
-                Uri uri = new Uri(imageUrl);
+                Uri uri;
                 // The last path segment supplies the extension, e.g. ".../cake.jpg" gives ".jpg".
-                // A URL without a file name or extension is ignored silently.
-                string name = uri.Segments.Last();
+                // A URL without a file name or extension, or one that is relative or malformed,
+                // is ignored silently.
+                string name = Uri.TryCreate(imageUrl, UriKind.Absolute, out uri) ? uri.Segments.Last() : string.Empty;
                 if (name != string.Empty)
                 {
                     var fileInfo = new FileInfo(name);
@@ -381,8 +386,9 @@ namespace landavex.CookDiary.ViewModels
                         if (fileInfo.Extension != string.Empty)
                         {
                             // The temp name takes the image's extension, e.g. "tmpA1.tmp" becomes
-                            // "tmpA1.jpg".
-                            var fileName = Path.GetTempFileName().Replace(".tmp", fileInfo.Extension);
+                            // "tmpA1.jpg". Both files are deleted when the download is done with.
+                            var tempFileName = Path.GetTempFileName();
+                            var fileName = tempFileName.Replace(".tmp", fileInfo.Extension);
 
                             try
                             {
@@ -421,6 +427,11 @@ namespace landavex.CookDiary.ViewModels
                                 // A download or file error is shown to the user, and the recipe
                                 // image stays unchanged.
                                 Microsoft.Windows.Controls.MessageBox.Show(ex.Message, Localization.Resources.Error, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                            }
+                            finally
+                            {
+                                File.Delete(fileName);
+                                File.Delete(tempFileName);
                             }
                         }
                     }

@@ -117,7 +117,7 @@ namespace landavex.CookDiary.ViewModels
         /// <summary>
         /// Returns an empty string when there is no document file, which keeps VisitLink disabled.
         /// Example: document ID d1 with no picture gives RecipeOnlineAdress followed by
-        /// "?documentid=d1".
+        /// "?documentid=d1"; a picture p1 adds "&amp;pictureid=p1".
         /// </summary>
         private string BuildLink(JSONFile documentFile, JSONFile pictureFile)
         {
@@ -126,7 +126,7 @@ namespace landavex.CookDiary.ViewModels
             {
                 sharingLink = Common.RecipeOnlineAdress + "?documentid=" + documentFile.ID;
                 if (pictureFile != null)
-                    sharingLink += "?pictureid=" + pictureFile.ID;
+                    sharingLink += "&pictureid=" + pictureFile.ID;
             }
             
             return sharingLink;
@@ -187,6 +187,13 @@ namespace landavex.CookDiary.ViewModels
                             // Build recipe link
                             ShareLink = BuildLink(onlineFile, imageFile); 
                         }
+                        catch (Exception)
+                        {
+                            // A failed share keeps the item unshared, so a later unshare does not
+                            // revoke a file that was never shared.
+                            isShared = oldValue;
+                            throw;
+                        }
                         finally
                         {
                             // The cursor is restored even when a step throws. The exception still
@@ -218,6 +225,12 @@ namespace landavex.CookDiary.ViewModels
                                     SkyDriveClient.UploadFile(cookDiaryFolderID, new FileInfo(Path.Combine(Common.MyCookDiaryDirectory, imageItem.Image)), SkyDrive.GetOnlineFileName(imageItem.Image));
                                 }
                             }
+                        }
+                        catch (Exception)
+                        {
+                            // A failed unshare keeps the item shared.
+                            isShared = oldValue;
+                            throw;
                         }
                         finally
                         {

@@ -34,14 +34,13 @@ namespace landavex.CookDiary.ViewModels
       if (shoppingList == null) throw new ArgumentNullException("shoppingList");
       ShoppingList = shoppingList;
 
-      // The FolderVMs setter already rebuilds the ingredients here. The two fields below are still
-      // at their defaults at that point, so the first build uses each recipe's own servings.
-      InitFolderVMs();
-
-      // Assigned to the fields, not the properties, so no change notification or second rebuild
-      // happens here.
+      // Assigned to the fields, not the properties, so no change notification or extra rebuild
+      // happens here. They are set first, so the build below already uses the common servings.
       changeAllRecipeServings = true;
       allRecipeServings = 1;
+
+      // The FolderVMs setter rebuilds the ingredients here.
+      InitFolderVMs();
 
       InitMessaging();
     }

@@ -443,7 +443,7 @@ namespace landavex.CookDiary.ViewModels
                 }
             }
 
-            void syncForPhoneExecute()
+            async void syncForPhoneExecute()
             {
                 // track improvement data
                 ImprovementManager.Instance.TrackEvent("Sync", "SyncForPhone");
@@ -511,8 +511,9 @@ namespace landavex.CookDiary.ViewModels
                       });
                     tasks.Add(task2);
 
-                    // wait for async tasks.
-                    Task.WaitAll(tasks.ToArray());
+                    // wait for async tasks without blocking the window, which keeps showing the
+                    // progress; the rest runs on this thread again.
+                    await Task.WhenAll(tasks);
 
                     // get phone folder
                     CurrentSyncStep = Resources.SyncStepDetermineFolder;

@@ -276,8 +276,12 @@ namespace CookDiary.Tests
         {
             var client = SignIn();
             var called = new ManualResetEventSlim();
-            client.AquireRootFoldersAsync((s, e) => called.Set());
-            client.Cancel();
+            // Held so that the reply can't come back between the call and the cancel.
+            lock (client.RunningClients)
+            {
+                client.AquireRootFoldersAsync((s, e) => called.Set());
+                client.Cancel();
+            }
 
             Assert.False(client.IsBusy);
             Assert.False(called.Wait(1000), "callback after cancel");

@@ -514,6 +514,9 @@ namespace landavex.CookDiary.ViewModels
                     // wait for async tasks without blocking the window, which keeps showing the
                     // progress; the rest runs on this thread again.
                     await Task.WhenAll(tasks);
+                    // A sync cancelled while it waited goes no further; the finally cleans up.
+                    if (!SyncInProgress)
+                        return;
 
                     // get phone folder
                     CurrentSyncStep = Resources.SyncStepDetermineFolder;

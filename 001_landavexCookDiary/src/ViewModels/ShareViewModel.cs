@@ -380,6 +380,13 @@ namespace landavex.CookDiary.ViewModels
         {
             SkyDriveClient.CreateRootFolder("CookDiary", "CookDiary-Data", (object e_sender, FolderAquiredEventArgs e_) =>
             {
+                // A folder that could not be created ends the lookup; the status stays unknown, so
+                // the next read of IsShared tries again.
+                if (e_.Folder == null)
+                {
+                    IsRunning = false;
+                    return;
+                }
                 // The folder ID must be stored before the status lookup, which lists this folder.
                 cookDiaryFolderID = e_.Folder.ID;
                 DetermineSharedStatus();

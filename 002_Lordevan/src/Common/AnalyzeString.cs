@@ -34,7 +34,6 @@ namespace Lordevan.Common
             int c = 0;
             if( !String.IsNullOrEmpty( source ) )
             {
-            	source = source.Substring( 0 );
                 while ( source.IndexOf( find ) != -1 )
                 {
                     ++c;

@@ -24,8 +24,8 @@ namespace Lordevan.Win32
                 switch ( major.ToString() )
                 {                    
                         case "4":
-                            major = Environment.OSVersion.Version.Minor;
-                            switch( major.ToString() )
+                            int minor = Environment.OSVersion.Version.Minor;
+                            switch( minor.ToString() )
                             {
                                 case "0":    //4.0
                                     return WinVersion.Win95;

@@ -66,11 +66,11 @@ namespace Lordevan.Wpf.Controls
 
                 element.Arrange(new Rect(x, y, element.DesiredSize.Width, element.DesiredSize.Height));
 
-                double animationMillseconds = 0.0;
+                double animationMilliseconds = 0.0;
 
-                if (AnimationActive == true)
+                if (AnimationActive)
                 {
-                    animationMillseconds = 300; // 0.3 seconds
+                    animationMilliseconds = 300; // 0.3 seconds
                 }
 
                 // Each arrange shrinks every child to 90% and animates it back to full size over
@@ -80,9 +80,9 @@ namespace Lordevan.Wpf.Controls
 
                 // The new animation replaces the previous one from its current value, so clocks do
                 // not pile up over many arranges.
-                transform.BeginAnimation(ScaleTransform.ScaleXProperty, new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(animationMillseconds)),
+                transform.BeginAnimation(ScaleTransform.ScaleXProperty, new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(animationMilliseconds)),
                     HandoffBehavior.SnapshotAndReplace);
-                transform.BeginAnimation(ScaleTransform.ScaleYProperty, new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(animationMillseconds)),
+                transform.BeginAnimation(ScaleTransform.ScaleYProperty, new DoubleAnimation(1.0, TimeSpan.FromMilliseconds(animationMilliseconds)),
                     HandoffBehavior.SnapshotAndReplace);
 
                 x = x + element.DesiredSize.Width;

@@ -17,12 +17,11 @@ namespace Lordevan.Wpf.Timeline
         {
             for (var signedYear = start.SignedYear; signedYear <= end.SignedYear; signedYear++)
             {
-                int year = signedYear;
-                var era = new EraDateTime(year < 0 ? Era.BC : Era.AD);
+                var era = new EraDateTime(signedYear < 0 ? Era.BC : Era.AD);
 
-                if (year != 0)
+                if (signedYear != 0)
                 {
-                    era.DateTime = new DateTime(Math.Abs(year), 1, 1);
+                    era.DateTime = new DateTime(Math.Abs(signedYear), 1, 1);
                     yield return era;
                 }
             }

@@ -13,12 +13,12 @@ namespace Lordevan.Wpf.Timeline
         /// </summary>
         public void Offset(double offsetX, double offsetY)
         {
-            Rect x;
+            Rect rect;
             for (int i = 0; i < Count;i++ )
             {
-                x = this[i];
-                x.Offset(offsetX, offsetY);
-                this[i] = x;
+                rect = this[i];
+                rect.Offset(offsetX, offsetY);
+                this[i] = rect;
             }
         }
         public Rect Unite

@@ -234,8 +234,8 @@ namespace landavex.CookDiary.Views
                 // Allowing drop on the whole scope makes PreviewDragOver fire everywhere, so the
                 // adorner can follow the cursor. The earlier value is restored after the drag.
                 DragScope.AllowDrop = true;
-                DragEventHandler b = new DragEventHandler(MainWindow_DragOver);
-                DragScope.PreviewDragOver += b;
+                DragEventHandler dragOverHandler = new DragEventHandler(MainWindow_DragOver);
+                DragScope.PreviewDragOver += dragOverHandler;
 
                 dragAdorner = new DragAdorner(DragScope, sender as FrameworkElement, true, 0.5);
                 adornerLayer = AdornerLayer.GetAdornerLayer(DragScope);
@@ -252,7 +252,7 @@ namespace landavex.CookDiary.Views
                 DragScope.AllowDrop = previousAllowDrop;
                 AdornerLayer.GetAdornerLayer(DragScope).Remove(dragAdorner);
                 dragAdorner = null;
-                DragScope.PreviewDragOver -= b;
+                DragScope.PreviewDragOver -= dragOverHandler;
             }
 
             /// <summary>

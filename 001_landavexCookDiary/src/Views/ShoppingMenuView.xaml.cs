@@ -29,19 +29,19 @@ namespace landavex.CookDiary.Views
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
             FrameworkElement element = container as FrameworkElement;
-            FolderViewModel folderVM_ = item as FolderViewModel;
+            FolderViewModel folderVM = item as FolderViewModel;
 
-            if (element != null && folderVM_ != null)
+            if (element != null && folderVM != null)
             {
-                if (folderVM_ is MenuViewModel)
+                if (folderVM is MenuViewModel)
                 {
                     return element.FindResource("menusTemplate") as DataTemplate;
                 }
-                else if (folderVM_ is MealViewModel)
+                else if (folderVM is MealViewModel)
                 {
                     return element.FindResource("mealsTemplate") as DataTemplate;
                 }
-                else if (folderVM_ is RecipeFolderViewModel)
+                else if (folderVM is RecipeFolderViewModel)
                 {
                     return element.FindResource("recipesTemplate") as DataTemplate;
                 }

@@ -24,7 +24,7 @@ namespace landavex.CookDiary.Views
         /// </summary>
         private void OrderIngredientsAndInstructions(OptionsChangedMessage msg)
         {
-            UIElement first = Settings.Default.IngredientsFirst ? (UIElement)Ingredients : Instructions;
+            UIElement first = Settings.Default.IngredientsFirst ? Ingredients : Instructions;
             IngredientsAndInstructions.Children.Remove(first);
             IngredientsAndInstructions.Children.Insert(0, first);
         }

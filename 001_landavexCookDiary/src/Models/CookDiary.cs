@@ -224,10 +224,10 @@ namespace landavex.CookDiary.Models
                 item.ID = newID;
                 if (item is Recipe)
                 {
-                    foreach (var recipe_ in this.MenuRoot.ChildrenFlat.FindAll(child => child is Recipe && child.ID == oldID))
-                    { recipe_.ID = newID; }
-                    foreach (var recipe_ in this.MealRoot.ChildrenFlat.FindAll(child => child is Recipe && child.ID == oldID))
-                    { recipe_.ID = newID; }
+                    foreach (var recipe in this.MenuRoot.ChildrenFlat.FindAll(child => child is Recipe && child.ID == oldID))
+                    { recipe.ID = newID; }
+                    foreach (var recipe in this.MealRoot.ChildrenFlat.FindAll(child => child is Recipe && child.ID == oldID))
+                    { recipe.ID = newID; }
                 }
                 return newID;
             }

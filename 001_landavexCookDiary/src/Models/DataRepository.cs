@@ -55,8 +55,8 @@ namespace landavex.CookDiary.Models
             this.IngredientNames = new List<string>();
             string[] sep = new string[] { "\r\n" };
 
-            string stream_ = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de" ? "landavex.CookDiary.Resources.Ingredients.txt" : "landavex.CookDiary.Resources.Ingredients_en.txt";
-            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(stream_);
+            string resourceName = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de" ? "landavex.CookDiary.Resources.Ingredients.txt" : "landavex.CookDiary.Resources.Ingredients_en.txt";
+            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
             StreamReader reader = new StreamReader(stream);
             if (reader != null)
             {
@@ -79,8 +79,8 @@ namespace landavex.CookDiary.Models
             this.CourseNames = new List<string>();
             string[] sep = new string[] { "\r\n" };
 
-            string stream_ = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de" ? "landavex.CookDiary.Resources.Courses.txt" : "landavex.CookDiary.Resources.Courses_en.txt";
-            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(stream_);
+            string resourceName = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de" ? "landavex.CookDiary.Resources.Courses.txt" : "landavex.CookDiary.Resources.Courses_en.txt";
+            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
             StreamReader reader = new StreamReader(stream);
             if (reader != null)
             {

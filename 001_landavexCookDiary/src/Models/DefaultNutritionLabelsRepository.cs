@@ -28,9 +28,9 @@ namespace landavex.CookDiary.Models
         {
             // A German UI language picks the German resource; every other language gets the
             // English one.
-            string stream_ = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de" ?
+            string resourceName = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de" ?
                "landavex.CookDiary.Resources.DefaultNutritionLabels.xml" : "landavex.CookDiary.Resources.DefaultNutritionLabels_en.xml";
-            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(stream_);
+            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
             XDocument loaded = XDocument.Load(stream);
 
             DefaultNutritionLabels = new List<NutritionLabel>();

@@ -228,12 +228,12 @@ namespace landavex.CookDiary.Models
 
 		public List<Item> CloneChildren(CookDiary cookDiary, Item parent)
 		{
-			List<Item> ClonedChildren = new List<Item>();
+			List<Item> clonedChildren = new List<Item>();
 			foreach (Item child in Children)
 			{
-				ClonedChildren.Add(child.Clone(cookDiary, parent));
+				clonedChildren.Add(child.Clone(cookDiary, parent));
 			}
-			return ClonedChildren;
+			return clonedChildren;
 		}
 		//-----------------------------------------------------------------
 		public virtual string Image

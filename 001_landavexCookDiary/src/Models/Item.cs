@@ -382,10 +382,8 @@ namespace landavex.CookDiary.Models
             if (folder != null)
             {
                 // A null folder returns null and copies nothing.
-                Item clonedItem = Clone(CookDiary, folder);
-
                 // Finally return the location information back to the caller
-                return clonedItem;
+                return Clone(CookDiary, folder);
             }
 
             return null;

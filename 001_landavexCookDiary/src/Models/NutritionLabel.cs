@@ -108,8 +108,8 @@ namespace landavex.CookDiary.Models
                 this.Id = element.Element("id").Value;
                 this.Name = element.Element("name").Value;
                 this.Visible = Convert.ToBoolean(element.Element("visible").Value);
-                var _dailyMaximum = element.Element("dailymaximum");
-                if (_dailyMaximum != null) this.DailyMaximum = Convert.ToInt32(_dailyMaximum.Value);
+                var dailyMaximumElement = element.Element("dailymaximum");
+                if (dailyMaximumElement != null) this.DailyMaximum = Convert.ToInt32(dailyMaximumElement.Value);
             }
         }
     }
@@ -204,11 +204,11 @@ namespace landavex.CookDiary.Models
             // A missing element keeps the current Id or Value.
             if (element != null)
         {
-                var _id = element.Element("id");
-                if (_id != null) this.Id = _id.Value;
-                var _value = element.Element("value");
+                var idElement = element.Element("id");
+                if (idElement != null) this.Id = idElement.Value;
+                var valueElement = element.Element("value");
                 // Save writes the value in the invariant form, whatever the culture.
-                if (_value != null) this.Value = Convert.ToDouble(_value.Value, System.Globalization.CultureInfo.InvariantCulture);
+                if (valueElement != null) this.Value = Convert.ToDouble(valueElement.Value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

@@ -214,14 +214,14 @@ namespace landavex.CookDiary.Models
 			get { return Localization.Resources.ArticleDas; }
 		}
 		#endregion Localized properties
-		private bool IsFraction(string string_, out double oldNumber)
+		private bool IsFraction(string text, out double oldNumber)
 		{
 			// Returns true only for text containing "/" or "∕" that also parses. Otherwise
 			// oldNumber still holds whatever the parse gave, but the result is false.
-			if (string_.Contains("/") || string_.Contains("∕")) return MathHelper.TryParseToDouble(string_, out oldNumber);
+			if (text.Contains("/") || text.Contains("∕")) return MathHelper.TryParseToDouble(text, out oldNumber);
 			else
 			{
-				MathHelper.TryParseToDouble(string_, out oldNumber);
+				MathHelper.TryParseToDouble(text, out oldNumber);
 				return false;
 			}
 		}
@@ -231,25 +231,25 @@ namespace landavex.CookDiary.Models
 			// "66.67" with "." as separator.
 			return Math.Round((number * factor), 2).ToString();
 		}
-		private static void GetNumberBeforeLetter(string word, out string alpha, out string num)
+		private static void GetNumberBeforeLetter(string word, out string alpha, out string numberText)
 		{
 			// The current culture's decimal separator is escaped into the pattern. With "." as
-			// separator, "1.5kg" gives num "1.5" and alpha "kg". "200g" has no separator, so the
-			// integer pattern below gives "200" and "g".
+			// separator, "1.5kg" gives numberText "1.5" and alpha "kg". "200g" has no separator,
+			// so the integer pattern below gives "200" and "g".
 			System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"(?<Float>[0-9]*(\" + System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator + @"[0-9]*))(?<Alpha>[a-zA-Z]*)");
 			System.Text.RegularExpressions.Match match = regex.Match(word);
 			alpha = match.Groups["Alpha"].Value;
-			num = match.Groups["Float"].Value;
-			if (string.IsNullOrEmpty(num))
+			numberText = match.Groups["Float"].Value;
+			if (string.IsNullOrEmpty(numberText))
 			{
 				System.Text.RegularExpressions.Regex intRegex = new System.Text.RegularExpressions.Regex(@"(?<Float>[0-9]*)(?<Alpha>[a-zA-Z]*)");
 				match = intRegex.Match(word);
 				alpha = match.Groups["Alpha"].Value;
-				num = match.Groups["Float"].Value;
+				numberText = match.Groups["Float"].Value;
 			}
-			// With no letters directly after the number, num is the whole word: "2 eggs" stays "2
-			// eggs".
-			if (string.IsNullOrEmpty(alpha)) num = word;
+			// With no letters directly after the number, numberText is the whole word: "2 eggs"
+			// stays "2 eggs".
+			if (string.IsNullOrEmpty(alpha)) numberText = word;
 		}
 		/// <summary>
 		/// Returns the ingredients with the quantity leading each line multiplied by newServings /
@@ -265,16 +265,16 @@ namespace landavex.CookDiary.Models
 			{
 				string[] words = lines[i].Split(' ');
 				double number;
-				string alpha, num;
+				string alpha, numberText;
 				if (words.Length > 1 && IsFraction(words[1], out number) && IsFraction(words[0] + " " + words[1], out number))
 					lines[i] = Calculate(number, factor) + lines[i].Substring(words[0].Length + 1 + words[1].Length);
 				else if (IsFraction(words[0], out number))
 					lines[i] = Calculate(number, factor) + lines[i].Substring(words[0].Length);
 				else
 				{
-					GetNumberBeforeLetter(words[0], out alpha, out num);
-					if (lines[i].StartsWith(num) && double.TryParse(num, out number))
-						lines[i] = Calculate(number, factor) + lines[i].Substring(num.Length);
+					GetNumberBeforeLetter(words[0], out alpha, out numberText);
+					if (lines[i].StartsWith(numberText) && double.TryParse(numberText, out number))
+						lines[i] = Calculate(number, factor) + lines[i].Substring(numberText.Length);
 				}
 			}
 			return string.Join("\r\n", lines);

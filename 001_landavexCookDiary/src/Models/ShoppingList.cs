@@ -127,20 +127,20 @@ namespace landavex.CookDiary.Models
         /// and "150 g flour" give "350 g flour ", with a trailing space. "1.5" and "1.2" give 2.7.
         /// Any mismatch returns false with an empty line.
         /// </summary>
-        private bool combineWords(string[] wordsA, string[] wordsB, out string newLine)
+        private bool CombineWords(string[] wordsA, string[] wordsB, out string newLine)
         {
             newLine = String.Empty;
 
             if (wordsA.Length == wordsB.Length)
             {
-                double a, b, c;
+                double sum, numberA, numberB;
 
                 for (int i = 0; i < wordsA.Length; i++)
                 {
-                    if (Double.TryParse(wordsA[i], out b) && Double.TryParse(wordsB[i], out c))
+                    if (Double.TryParse(wordsA[i], out numberA) && Double.TryParse(wordsB[i], out numberB))
                     {
-                        a = Math.Round(b + c, 2);
-                        newLine += a + " ";
+                        sum = Math.Round(numberA + numberB, 2);
+                        newLine += sum + " ";
                     }
                     else if (wordsA[i] == wordsB[i])
                     {
@@ -180,7 +180,7 @@ namespace landavex.CookDiary.Models
                     for (int j = 0; j < linesB.Length; j++)
                     {
                         wordsB = linesB[j].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-                        if (combineWords(wordsA, wordsB, out newLine))
+                        if (CombineWords(wordsA, wordsB, out newLine))
                         {
                             linesA[i] = newLine;
                             wordsA = newLine.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
@@ -238,10 +238,10 @@ namespace landavex.CookDiary.Models
                         // must stay after that assignment.
                         this.Entries.Clear();
 
-                        foreach (XElement _element in element.Element("entries").Elements())
+                        foreach (XElement entryElement in element.Element("entries").Elements())
                         {
                             ShoppingListEntry entry = new ShoppingListEntry(this.CookDiary, this);
-                            entry.Load(_element);
+                            entry.Load(entryElement);
                             this.Entries.Add(entry);
                         }
                     }

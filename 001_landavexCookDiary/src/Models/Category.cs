@@ -50,18 +50,18 @@ namespace landavex.CookDiary.Models
         /// </summary>
         public static string ConvertToString(this List<Category> categories)
         {
-            string[] temp = (from c in categories select c.Name).ToArray();            
-            temp.Trim();
-            return String.Join(",", temp.Distinct());
+            string[] names = (from c in categories select c.Name).ToArray();
+            names.Trim();
+            return String.Join(",", names.Distinct());
         }
 
         public static List<Category> ToCategoryList(this string categoriesString)
         {
             // Empty pieces are dropped, e.g. "Soup,,Cake" gives two categories. A null string
             // throws.
-            string[] temp = categoriesString.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-            temp.Trim();
-            return new List<Category>((from category in temp.Distinct()
+            string[] names = categoriesString.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+            names.Trim();
+            return new List<Category>((from category in names.Distinct()
                                        select new Category(category.Trim())).ToList());
         }
     }

@@ -140,12 +140,12 @@ namespace landavex.CookDiary
             // Preset so callers still get a usable name when nothing is written.
             destImageFileName = fileName;
             SysDraw.Image image = null;
-            SysDraw.Image smallervImage = null;
+            SysDraw.Image smallerImage = null;
             try
             {
                 // load and resize image
                 image = SysDraw.Image.FromFile(fileName);
-                if (image != null && ImageTools.ShrinkImage(image, new SysDraw.Size(newImageSize, newImageSize), out smallervImage))
+                if (image != null && ImageTools.ShrinkImage(image, new SysDraw.Size(newImageSize, newImageSize), out smallerImage))
                 {
                     // The source is released before saving, because FromFile keeps the file locked
                     // and the target can be that same path (photo.jpg with no target directory
@@ -175,7 +175,7 @@ namespace landavex.CookDiary
                     // For example, "C:\pics\cake.png" with target directory "D:\img" and no target
                     // name becomes "D:\img\cake.jpg".
                     destImageFileName = Path.ChangeExtension(destImageFileName, "jpg");
-                    smallervImage.Save(destImageFileName, imageCodec, encoderParameters);
+                    smallerImage.Save(destImageFileName, imageCodec, encoderParameters);
                     return true;
                 }
             }
@@ -188,7 +188,7 @@ namespace landavex.CookDiary
             {
                 // Both images are released on every path; disposing the source twice is harmless.
                 if (image != null) image.Dispose();
-                if (smallervImage != null) smallervImage.Dispose();
+                if (smallerImage != null) smallerImage.Dispose();
             }
             return false;
         }

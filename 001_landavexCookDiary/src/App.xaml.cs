@@ -178,7 +178,6 @@ namespace landavex.CookDiary
             // A second instance ends with exit code 1.
             if (!isFirstInstance)
             {
-                var wnd = MainWindow;
                 Shutdown(1);
             }
 

@@ -130,9 +130,8 @@ namespace landavex.CookDiary.Printing
             var lines = instructionsLines.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var line in lines)
             {
-                var lineText = line;
                 var listItem = new ListItem();
-                AddBlock(listItem.Blocks, lineText, PrintStyles.DefaultPrintingRunStyle);
+                AddBlock(listItem.Blocks, line, PrintStyles.DefaultPrintingRunStyle);
                 instructionList.ListItems.Add(listItem);
             }
             return instructionList;
@@ -149,9 +148,8 @@ namespace landavex.CookDiary.Printing
             var lines = ingredientsLines.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var line in lines)
             {
-                var lineText = line;
                 var listItem = new ListItem();
-                AddBlock(listItem.Blocks, lineText, PrintStyles.DefaultPrintingRunStyle);
+                AddBlock(listItem.Blocks, line, PrintStyles.DefaultPrintingRunStyle);
                 ingredientsList.ListItems.Add(listItem);
             }
 

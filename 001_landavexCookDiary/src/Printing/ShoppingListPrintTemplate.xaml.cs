@@ -70,11 +70,11 @@ namespace landavex.CookDiary.Printing
                                                                                     StringSplitOptions.
                                                                                         RemoveEmptyEntries);
 
-            foreach (var i in splittedIngredients)
+            foreach (var ingredient in splittedIngredients)
             {
                 var listItem = new ListItem();
 
-                this.AddBlock(listItem.Blocks, i, PrintStyles.DefaultPrintingRunStyle);
+                this.AddBlock(listItem.Blocks, ingredient, PrintStyles.DefaultPrintingRunStyle);
 
                 list.ListItems.Add(listItem);
             }
@@ -102,11 +102,11 @@ namespace landavex.CookDiary.Printing
 
             this.AddInlines(paragraph.Inlines, Localization.Resources.ShoppingList, PrintStyles.TitlePrintingRunStyle, false);
 
-            var listVM = this.GetIngredients(shoppingListVM);
+            var ingredientsList = this.GetIngredients(shoppingListVM);
 
             // The title block is added first so it prints above the list.
             this.MainFlowDocument.Blocks.Add(paragraph);
-            this.MainFlowDocument.Blocks.Add(listVM);
+            this.MainFlowDocument.Blocks.Add(ingredientsList);
         }
 
         /// <summary>

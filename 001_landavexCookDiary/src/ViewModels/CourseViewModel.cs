@@ -30,10 +30,10 @@ namespace landavex.CookDiary.ViewModels
         {
             if (items != null)
             {
-                List<ItemViewModel> l = CookDiaryVM.RecipeRootVM.AllFlat;
+                List<ItemViewModel> allFlat = CookDiaryVM.RecipeRootVM.AllFlat;
                 // Keeps only the view models from the recipe root's flat list whose item is in
                 // items, so All follows AllFlat order, not name order.
-                All = new ObservableCollection<ItemViewModel>(l.Where(recipeVM => items.Contains(recipeVM.Item)).ToList());
+                All = new ObservableCollection<ItemViewModel>(allFlat.Where(recipeVM => items.Contains(recipeVM.Item)).ToList());
                 AllSorted = new CollectionViewSource();
                 AllSorted.Source = All;
                 // Sorting happens in the view by the item's Name, so All itself stays unsorted.

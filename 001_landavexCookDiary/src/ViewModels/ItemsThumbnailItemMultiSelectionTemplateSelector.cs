@@ -11,16 +11,16 @@ namespace landavex.CookDiary.ViewModels
         /// </summary>
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            FrameworkElement application = container as FrameworkElement;
-            if (application != null && item != null)
+            FrameworkElement element = container as FrameworkElement;
+            if (element != null && item != null)
             {
                 if (item is MenuViewModel)
                 {
-                    return application.FindResource("menuMultiSelectionDestDataTemplate") as DataTemplate;
+                    return element.FindResource("menuMultiSelectionDestDataTemplate") as DataTemplate;
                 }
                 else if (item is RecipeViewModel)
                 {
-                    return application.FindResource("recipeMultiSelectionDestDataTemplate") as DataTemplate;
+                    return element.FindResource("recipeMultiSelectionDestDataTemplate") as DataTemplate;
                 }
             }
             return null;

@@ -12,20 +12,20 @@ namespace landavex.CookDiary.ViewModels
         /// </summary>
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            FrameworkElement application = container as FrameworkElement;
-            if (application != null && item != null)
+            FrameworkElement element = container as FrameworkElement;
+            if (element != null && item != null)
             {
                 if (item is MenuViewModel)
                 {
-                    return application.FindResource("menuDataTemplate") as DataTemplate;
+                    return element.FindResource("menuDataTemplate") as DataTemplate;
                 }
                 else if (item is FolderViewModel)
                 {
-                    return application.FindResource("folderDataTemplate") as DataTemplate;
+                    return element.FindResource("folderDataTemplate") as DataTemplate;
                 }
                 else
                 {
-                    return application.FindResource("recipeDataTemplate") as DataTemplate;
+                    return element.FindResource("recipeDataTemplate") as DataTemplate;
                 }
             }
             return null;

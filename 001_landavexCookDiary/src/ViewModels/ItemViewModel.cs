@@ -111,13 +111,13 @@ namespace landavex.CookDiary.ViewModels
         {
             get
             {
-                ItemViewModel itemVM_ = this;
-                while (itemVM_ != null && itemVM_.ParentVM != null)
+                ItemViewModel itemVM = this;
+                while (itemVM != null && itemVM.ParentVM != null)
                 {
-                    itemVM_ = itemVM_.ParentVM;
+                    itemVM = itemVM.ParentVM;
                 }
-                if (itemVM_ != null)
-                    return itemVM_.FolderVM;
+                if (itemVM != null)
+                    return itemVM.FolderVM;
                 return null;
             }
         }

@@ -88,7 +88,7 @@ namespace landavex.CookDiary.ViewModels
     {
       get
       {
-        return FolderVMs.SelectMany(folderVM => folderVM.AllFlat, (folderVM, itemVM) => new { folderVM, itemVM }).Where(a => a.itemVM is RecipeViewModel).Select(a => a.itemVM).Count();
+        return FolderVMs.SelectMany(folderVM => folderVM.AllFlat, (folderVM, itemVM) => new { folderVM, itemVM }).Where(pair => pair.itemVM is RecipeViewModel).Select(pair => pair.itemVM).Count();
       }
     }
 

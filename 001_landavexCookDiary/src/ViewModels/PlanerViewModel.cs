@@ -231,12 +231,12 @@ namespace landavex.CookDiary.ViewModels
                 // Always show the meals of the selected week
                 ObservableCollection<MealViewModel> tempVisibleMealVMs = new ObservableCollection<MealViewModel>();
 
-                DateTime monday = selectedDay.StartOfWeek(Settings.Default.FirstDayOfWeek);
-                tempVisibleMealVMs.Add(FindMealVMByDate(monday));
+                DateTime firstDay = selectedDay.StartOfWeek(Settings.Default.FirstDayOfWeek);
+                tempVisibleMealVMs.Add(FindMealVMByDate(firstDay));
 
                 for (int i = 1; i < 7; ++i)
                 {
-                    tempVisibleMealVMs.Add(FindMealVMByDate(monday.AddDays(i)));
+                    tempVisibleMealVMs.Add(FindMealVMByDate(firstDay.AddDays(i)));
                 }
 
                 // Use a lock for VisibleMealsHaveRecipes property calculation

@@ -117,7 +117,6 @@ namespace landavex.CookDiary.ViewModels
 
             // Make shopping list for the shows week
             ShoppingList shoppingList = new ShoppingList(CookDiaryVM.CookDiary, Item);
-            DateTime start = selectedDay.StartOfWeek(Settings.Default.FirstDayOfWeek);
 
             var meals = new List<Meal>(visibleMeals.Select(mealVM => mealVM.Meal));
             // VisibleMeals always holds seven entries, so First and Last exist. The name runs from

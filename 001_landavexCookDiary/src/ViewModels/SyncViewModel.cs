@@ -555,7 +555,6 @@ namespace landavex.CookDiary.ViewModels
                                         foreach (var offlineFile in offlineFiles)
                                         {
                                             // transform to online file name
-                                            string extension = Path.GetExtension(offlineFile.Name);
                                             string targetFileName = SkyDrive.GetOnlineFileName(offlineFile.Name);
 
                                             // get online file
@@ -667,7 +666,6 @@ namespace landavex.CookDiary.ViewModels
                         {
                             //Upload files.
                             string offlineFileName = offlineFile.Name;
-                            string extension = Path.GetExtension(offlineFileName);
                             string targetFileName = SkyDrive.GetOnlineFileName(offlineFileName);
 
                             // get online file

@@ -463,7 +463,7 @@ namespace landavex.CookDiary.ViewModels
                     List<Task> tasks = new List<Task>();
 
                     // create tasks (to run them asynchonous)
-                    Task task = Task.Factory.StartNew(() =>
+                    Task prepareTask = Task.Factory.StartNew(() =>
                     {
                         // save current database
                         CookDiaryVM.Save.Execute(null);
@@ -492,10 +492,10 @@ namespace landavex.CookDiary.ViewModels
                         // copy optimized database to cloud
                         DirectoryCopy.CopyDirectory(temporaryDirectory, Common.MyCookDiaryPhoneDirectory, false);
                     });
-                    tasks.Add(task);
+                    tasks.Add(prepareTask);
 
                     // create folder, if needed
-                    Task task2 = Task.Factory.StartNew(() =>
+                    Task clearFolderTask = Task.Factory.StartNew(() =>
                       {
                           if (Settings.Default.ClearOnNextSync)
                           {
@@ -509,7 +509,7 @@ namespace landavex.CookDiary.ViewModels
                               Settings.Default.Save();
                           }
                       });
-                    tasks.Add(task2);
+                    tasks.Add(clearFolderTask);
 
                     // wait for async tasks without blocking the window, which keeps showing the
                     // progress; the rest runs on this thread again.

@@ -686,8 +686,8 @@ namespace landavex.CookDiary.ViewModels
                         }
 
                         //Download new files from skydrive where the last write date is newer.
-                        var onlineFilesToClose = from @file in skyDriveFiles where !updatedOnlineFiles.Contains(@file) select @file;
-                        foreach (var onlineFile in onlineFilesToClose)
+                        var onlineFilesNotUploaded = from @file in skyDriveFiles where !updatedOnlineFiles.Contains(@file) select @file;
+                        foreach (var onlineFile in onlineFilesNotUploaded)
                         {
                             string onlineFileName = onlineFile.Name;
                             string offlineFileName = SkyDrive.GetOfflineFileName(onlineFileName);

@@ -399,7 +399,7 @@ namespace landavex.CookDiary.ViewModels
                     // Online names are mapped back to local names for comparison. SingleOrDefault
                     // returns null when nothing matches and throws when two online files map to
                     // the same local name.
-                    onlineFile = e.Files.Where((file_) => SkyDrive.GetOfflineFileName(file_.Name) == ItemVM.Item.FileName).SingleOrDefault() as JSONFile;
+                    onlineFile = e.Files.Where((file_) => SkyDrive.GetOfflineFileName(file_.Name) == ItemVM.Item.FileName).SingleOrDefault();
                     // With no online copy, IsShared and ShareLink keep their values, but the
                     // status still becomes known so Share is enabled.
                     if (onlineFile != null)
@@ -409,7 +409,7 @@ namespace landavex.CookDiary.ViewModels
                         JSONFile imageFile = null;
                         IImage imageItem = ItemVM.Item as IImage;
                         if (imageItem != null)
-                            imageFile = e.Files.Where((file_) => SkyDrive.GetOfflineFileName(file_.Name) == imageItem.Image).SingleOrDefault() as JSONFile;
+                            imageFile = e.Files.Where((file_) => SkyDrive.GetOfflineFileName(file_.Name) == imageItem.Image).SingleOrDefault();
 
                         ShareLink = BuildLink(onlineFile, imageFile);
                     }

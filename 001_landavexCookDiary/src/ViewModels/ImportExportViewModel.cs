@@ -265,7 +265,7 @@ namespace landavex.CookDiary.ViewModels
 
                     importedCookDiary.Load(Path.Combine(extractDirectory, "cookdiary.xml"));
 
-                    this.ImportCookDiary_(importedCookDiary, extractDirectory);
+                    this.ImportRecipes(importedCookDiary, extractDirectory);
                 }
             }
             finally
@@ -279,7 +279,7 @@ namespace landavex.CookDiary.ViewModels
         /// when OverwriteRecipes is set; otherwise it is skipped. Example: importing A and B when A
         /// exists and OverwriteRecipes is false gives importCount 1 and overwriteCount 0.
         /// </summary>
-        private void ImportCookDiary_(CookDiary.Models.CookDiary cookDiary, string sourceDirectory)
+        private void ImportRecipes(CookDiary.Models.CookDiary cookDiary, string sourceDirectory)
         {
             try
             {

@@ -323,8 +323,8 @@ namespace landavex.CookDiary.ViewModels
                                 //copy/rename image (a recipe may have none)
                                 if (Directory.Exists(sourceDirectory) && !string.IsNullOrEmpty(recipe.Image))
                                 {
-                                    string extensions = Path.GetExtension(recipe.Image);
-                                    string importFileName = newGuid.ToString() + extensions;
+                                    string extension = Path.GetExtension(recipe.Image);
+                                    string importFileName = newGuid.ToString() + extension;
                                     File.Copy(GetPathWithin(sourceDirectory, recipe.Image), Path.Combine(Common.MyCookDiaryDirectory, importFileName));
                                     recipe.Image = importFileName;
                                 }

@@ -494,7 +494,7 @@ namespace landavex.CookDiary.ViewModels
                     });
                     tasks.Add(prepareTask);
 
-                    // create folder, if needed
+                    // delete the online folder, if a clear is due
                     Task clearFolderTask = Task.Factory.StartNew(() =>
                       {
                           if (Settings.Default.ClearOnNextSync)

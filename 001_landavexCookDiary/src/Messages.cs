@@ -62,9 +62,9 @@ namespace landavex.CookDiary
 
   public class ObjectMessage : GalaSoft.MvvmLight.Messaging.MessageBase
   {
-    public ObjectMessage(object object_) { Object_ = object_; }
+    public ObjectMessage(object content) { Content = content; }
 
-    public object Object_ { get; private set; }
+    public object Content { get; private set; }
   }
 
   public class ItemViewModelMessage : ObjectMessage
@@ -78,7 +78,7 @@ namespace landavex.CookDiary
     /// Null if the stored object is not an ItemViewModel. The constructors in this hierarchy only
     /// store ItemViewModels.
     /// </summary>
-    public ItemViewModel ItemVM { get { return Object_ as ItemViewModel; } }
+    public ItemViewModel ItemVM { get { return Content as ItemViewModel; } }
   }
 
   public class SelectItemViewModelMessage : ItemViewModelMessage
@@ -127,8 +127,8 @@ namespace landavex.CookDiary
 
   public class FocusElementMessage : ObjectMessage
   {
-    public FocusElementMessage(object object_)
-      : base(object_)
+    public FocusElementMessage(object content)
+      : base(content)
     {
     }
   }

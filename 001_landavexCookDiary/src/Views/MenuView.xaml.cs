@@ -21,7 +21,7 @@ namespace landavex.CookDiary.Views
         /// </summary>
         private void FocusElement(FocusElementMessage msg)
         {
-            CourseViewModel courseVM = msg.Object_ as CourseViewModel;
+            CourseViewModel courseVM = msg.Content as CourseViewModel;
             if (courseVM != null)
             {
                 foreach (CourseViewModel item in CoursesItemsControl.Items)

@@ -750,7 +750,7 @@ namespace landavex.CookDiary.ViewModels
                         // The file is kept while any other item in the whole diary still refers to
                         // the same image name. The item itself is excluded because it has not been
                         // removed yet.
-                        if (this.CookDiaryVM.CookDiary.AllItems.Where(item_ => (item_ != itemVM.Item) && (item_ is IImage) && ((item_ as IImage).Image == image.Image)).Count() == 0)
+                        if (this.CookDiaryVM.CookDiary.AllItems.Where(item => (item != itemVM.Item) && (item is IImage) && ((item as IImage).Image == image.Image)).Count() == 0)
                         {
                             // Three files go: the image in both directories and the phone
                             // thumbnail. For "a.jpg" that is a.jpg twice and thumb_a.jpg.
